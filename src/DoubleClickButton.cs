@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class DoubleClickButton : MonoBehaviour, IPointerClickHandler 
+{
+    public GameObject activiateObject;
+
+    int tap = 0;
+    // Use this for initialization
+    void Start () {
+    
+    }
+    
+    // Update is called once per frame
+    void Update () {
+
+        // Touch input is polled every frame. The handler fires on each frame where a touch reports
+        // tapCount 2.
+        foreach(Touch touch in Input.touches){
+            if(touch.tapCount == 2 ){
+                Debug.Log("double tapped");
+                captureAllMapNow();
+            }
+        }
+    }
+
+    /// <summary>
+    /// clickCount comes from the EventSystem, so only a second click close enough to the first
+    /// counts.
+    /// </summary>
+    public void OnPointerClick(PointerEventData eventData) 
+    {
+        tap = eventData.clickCount;
+        if(tap == 2 ){
+            Debug.Log("double clicked");
+            captureAllMapNow();
+        }
+    }
+
+    /// <summary>
+    /// Does nothing unless activiateObject is set and carries a LevelEditorScript.
+    /// </summary>
+    public void captureAllMapNow()
+    {
+        if(activiateObject != null)
+        {
+            LevelEditorScript levelEditorScript = activiateObject.GetComponent<LevelEditorScript>();
+            if(levelEditorScript != null)
+            {
+                levelEditorScript.captureAllMapImages();
+            }
+        }
+    }
+}
