@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Boomlagoon.JSON;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -419,7 +418,7 @@ public class AppController : MonoBehaviour {
 		lScript.responder = responder;
 	}
 
-	public void popRatingObject(MonoBehaviour responder) {
+	public void popRatingObject(MonoBehaviour responder = null) {
 			ratingPopObject.GetComponent<RatingPopup>().responder = responder;
 			popupViewObject(ratingPopObject);
 	}

@@ -17,7 +17,7 @@ public class GAHelper : Singleton<GAHelper> {
 	/// <summary>
 	/// When no tracker is assigned, the event is dropped and only a console line is written.
 	/// </summary>
-	public void logEvent(string eventCategory, string eventAction, string eventLabel, long tValue) {
+	public void logEvent(string eventCategory, string eventAction, string eventLabel, long tValue = 0) {
 		if (googleAnalytics != null) {
 			googleAnalytics.LogEvent (eventCategory, eventAction, eventLabel, tValue);
 		} else {

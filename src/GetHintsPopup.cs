@@ -53,7 +53,7 @@ public class GetHintsPopup : MonoBehaviour {
             isDismissClicked = true;
             var anim = GetComponent<Animator>();
             anim.Play("GetHintsPopupRev");
-            anim.setOnCompleted("GetHintsPopup", () =>
+            anim.setOnCompleted("GetHintsPopupRev", () =>
             {
                 gameHUD.dismissGetHintPopup();
                 appController.dismissTopPopupViewObject(gameObject);

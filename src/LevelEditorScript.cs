@@ -63,6 +63,7 @@ public class LevelEditorScript : MonoBehaviour {
 	}
 
 	public void captureAllMapImages(){
+		StartCoroutine(captureAllMapAndQuit());
 	}
 
 	IEnumerator captureAllMapAndQuit(){

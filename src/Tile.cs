@@ -67,7 +67,7 @@ public class Tile : MonoBehaviour
     /// Builds "snakeID#step#originalStep#kind#"; a snake with 4 tiles over anchor tile "s1" stored
     /// at step 2 gives "s1#3#2#Anchor#".
     /// </summary>
-    public string getTileDataString(Snake snake1, Snake snake2)
+    public string getTileDataString(Snake snake1, Snake snake2 = null)
     {
         int stepNo1 = -1;
         int stepNo2 = -2;

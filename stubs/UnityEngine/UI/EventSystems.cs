@@ -1,0 +1,18 @@
+// Stand-in for Unity's EventSystems pointer and drag handlers: the host calls them directly.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public class PointerEventData
+	{
+		public Vector2 position;
+		public Vector2 delta;
+		public Vector2 pressPosition;
+		public int clickCount;
+		public Camera pressEventCamera;
+	}
+}
