@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json.Nodes;
 using SimpleJSON;
 
 /// <summary>
@@ -12,7 +11,7 @@ using SimpleJSON;
 public class LevelManager : Singleton<LevelManager> {
 	private string kCurrentPackageNameSaveKey = "kCurrentPackageNameSaveKey";
 
-	private JsonObject package;
+	private JSONNode package;
 
 	public string currentPackageName {
 		get {
@@ -39,34 +38,34 @@ public class LevelManager : Singleton<LevelManager> {
 			text = (Resources.Load ("Levels/MapPack") as TextAsset).text;
 			StorageHelper.writeStringToFile (currentPackageName, text);
 		}
-		package = JsonNode.Parse (text).AsObject ();
+		package = JSON.Parse (text);
 	}
 
-	private JsonObject maps {
-		get { return package ["maps"].AsObject (); }
+	private JSONNode maps {
+		get { return package ["maps"]; }
 	}
 
-	private JsonObject worlds {
-		get { return package ["worlds"].AsObject (); }
+	private JSONNode worlds {
+		get { return package ["worlds"]; }
 	}
 
 	private void savePackage () {
-		StorageHelper.writeStringToFile (currentPackageName, package.ToJsonString ());
+		StorageHelper.writeStringToFile (currentPackageName, package.ToString ());
 	}
 
 	/// <summary>
 	/// Map "map" + levelNo as a fresh array of rows, or null when there is no such map.
 	/// </summary>
 	public JSONArray getLvDataArray (string levelNo) {
-		JsonNode map = maps ["map" + levelNo];
+		JSONNode map = maps ["map" + levelNo];
 		if (map == null) {
 			return null;
 		}
-		return JSON.Parse (map.ToJsonString ()).AsArray;
+		return JSON.Parse (map.ToString ()).AsArray;
 	}
 
 	public List<string> getAllMapNames () {
-		return maps.Select (pair => pair.Key).OrderBy (name => int.Parse (name.removeString ("map"))).ToList ();
+		return maps.Keys.OrderBy (name => int.Parse (name.removeString ("map"))).ToList ();
 	}
 
 	/// <summary>
@@ -75,10 +74,10 @@ public class LevelManager : Singleton<LevelManager> {
 	public void removeLvDataWithLvNo (int levelNo) {
 		string mapName = "map" + levelNo;
 		maps.Remove (mapName);
-		foreach (string worldNo in worlds.Select (pair => pair.Key).ToList ()) {
+		foreach (string worldNo in worlds.Keys.ToList ()) {
 			List<string> mapNames = getListedMapWithWorld (int.Parse (worldNo));
 			if (mapNames.Remove (mapName)) {
-				worlds [worldNo] = new JsonArray (mapNames.Select (name => (JsonNode)name).ToArray ());
+				setListedMapWithWorld (int.Parse (worldNo), mapNames);
 			}
 		}
 		savePackage ();
@@ -88,16 +87,25 @@ public class LevelManager : Singleton<LevelManager> {
 	/// mapSize (cols, rows) is not stored: the rows of data carry it.
 	/// </summary>
 	public void saveLevelToDataBase (string levelNo, JSONArray data, Vector2 mapSize) {
-		maps ["map" + levelNo] = JsonNode.Parse (data.ToString ());
+		maps ["map" + levelNo] = JSON.Parse (data.ToString ());
 		savePackage ();
 	}
 
 	public List<string> getListedMapWithWorld (int worldNo) {
-		JsonNode mapNames = worlds [worldNo.ToString ()];
+		JSONNode mapNames = worlds [worldNo.ToString ()];
 		if (mapNames == null) {
 			return new List<string> ();
 		}
-		return mapNames.AsArray ().Select (name => (string)name).ToList ();
+		return mapNames.Children.Select (name => name.Value).ToList ();
+	}
+
+	private void setListedMapWithWorld (int worldNo, List<string> mapNames) {
+		JSONArray listed = new JSONArray ();
+		foreach (string mapName in mapNames) {
+			listed [-1] = mapName;
+		}
+		worlds [worldNo.ToString ()] = listed;
+		savePackage ();
 	}
 
 	public List<string> getUnlistedMapWithWorld (int worldNo) {
@@ -113,15 +121,13 @@ public class LevelManager : Singleton<LevelManager> {
 			index = listed.Count;
 		}
 		listed.InsertRange (index, mapNames);
-		worlds [worldNo.ToString ()] = new JsonArray (listed.Select (name => (JsonNode)name).ToArray ());
-		savePackage ();
+		setListedMapWithWorld (worldNo, listed);
 	}
 
 	public void worldRemoveMaps (int worldNo, List<string> mapNames) {
 		List<string> listed = getListedMapWithWorld (worldNo);
 		listed.RemoveAll (name => mapNames.Contains (name));
-		worlds [worldNo.ToString ()] = new JsonArray (listed.Select (name => (JsonNode)name).ToArray ());
-		savePackage ();
+		setListedMapWithWorld (worldNo, listed);
 	}
 
 	public void worldInsertMap (int worldNo, string mapName, int index) {
