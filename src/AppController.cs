@@ -229,7 +229,7 @@ public class AppController : MonoBehaviour {
     public void showGameView(int levelNo)
     {
         navToViewObject(gamePlayObject);
-        gamePlayObject.GetComponent<GamePlayScript>().createLevelNow(WorldType.World1, levelNo);
+        gamePlayObject.GetComponent<GamePlayScript>().createLevelNow((WorldType)((levelNo - 1) / 40 + 1), (levelNo - 1) % 40 + 1);
     }
 
 	public void showEditorView(int levelNo) {

@@ -87,12 +87,12 @@ public static class LevelDataHelper
         }
 
         // Leading rows are removed after trailing ones, so the trailing indices passed earlier
-        // referred to rows that had not shifted yet.
+        // referred to rows that had not shifted yet; each leading one is then the first.
         for (int i = 0; i < rows.Count; i++)
         {
             if (i == rows[i])
             {
-                tDataArray = JSONArrayUtils.TrimArray(rows[i], -1, tDataArray);
+                tDataArray = JSONArrayUtils.TrimArray(0, -1, tDataArray);
             }
             else
             {
@@ -104,7 +104,7 @@ public static class LevelDataHelper
         {
             if (j == cols[j])
             {
-                tDataArray = JSONArrayUtils.TrimArray(-1, cols[j], tDataArray);
+                tDataArray = JSONArrayUtils.TrimArray(-1, 0, tDataArray);
             }
             else
             {

@@ -67,9 +67,8 @@ public class LevelEditorScript : MonoBehaviour {
 	}
 
 	IEnumerator captureAllMapAndQuit(){
-		int totalMapNo = LevelManager.instance.getAllMapNames().Count;
-		for(int i = 1 ; i <= totalMapNo; i ++){
-			yield return StartCoroutine(captureCurrentMap(i));
+		foreach(string mapName in LevelManager.instance.getAllMapNames()){
+			yield return StartCoroutine(captureCurrentMap(int.Parse(mapName.removeString("map"))));
 		}
 
 		GameObject.Find("AppController").GetComponent<AppController>().showEditorMenuView();
