@@ -178,9 +178,9 @@ public static class Scenes
 	{
 		GamePlayScript play = hud.gamePlayScript;
 		LevelCompletedPopup done = Popup<LevelCompletedPopup>("LevelCompletedPopup", canvas,
-			"LevelCompletedPop 1 show:Content@0 hide:Content/NextButton,BoardViewButton@0 playSFXTick@0.2 playSFXThreeBtnsShow@0.6 checkIsUnlockWorldNow@1"
+			"LevelCompletedPop 1 show:Content,Content/WatchButton,Content/ReplayButton,Content/HomeButton@0 hide:Content/NextButton,BoardViewButton@0 playSFXTick@0.2 playSFXThreeBtnsShow@0.6 checkIsUnlockWorldNow@1"
 			+ "|LevelCompletedPopNextLevel 0.4 show:Content/NextButton@0 playSFXArrow@0.2"
-			+ "|LevelCompletedTutorialPop 0.8 show:Content@0 hide:Content/NextButton,BoardViewButton@0 playSFXTick@0.3"
+			+ "|LevelCompletedTutorialPop 0.8 show:Content@0 hide:Content/NextButton,Content/WatchButton,Content/ReplayButton,Content/HomeButton,BoardViewButton@0 playSFXTick@0.3"
 			+ "|LevelCompletedTutorialDismiss 0.3 hide@0.3|LevelCompletedDismiss 0.3 hide@0.3|LevelCompletedSlideDown 0.4 hide@0.4"
 			+ "|LevelCompletedFadeOut 0.3 hide:Content@0.3 show:BoardViewButton@0.3|LevelCompletedFadeIn 0.3 show:Content@0 hide:BoardViewButton@0");
 		app.levelCompletedPopObject = done.gameObject;
