@@ -164,6 +164,30 @@ public class PlayerJobTests
 	}
 
 	[Fact]
+	public void AfterLevelChainShowsWorldCompletedThenRatingThatGivesThreeHints()
+	{
+		using (GameRun game = new GameRun())
+		{
+			GameManager.instance.saveWorldLevelProgress(1, 41);
+			PlayerPrefs.SetInt("kShowRatingPopupCounterSaveKey", 30);
+			game.Start();
+			game.Run("wait 1", "click Btn_map9", "wait 2");
+			game.Run(SolveLevel9);
+			game.Wait(2);
+			Assert.DoesNotContain("[ad]", game.Output);
+			Assert.True(GameManager.instance.isWorldCompleted(WorldType.World1));
+			game.Run("click WorldCompletedOkButton", "wait 1");
+			Assert.Null(GameObject.Find("WorldCompletedPopup"));
+			game.Run("show RatingPopup");
+			game.Run("click RateButton", "wait 1");
+			Assert.Contains("[open url] market://details?id=com.bribefen.snakes", game.Output);
+			Assert.Equal(3, GameManager.instance.ownedHintsValue());
+			Assert.Contains("\"+3\"", game.Run("show GetHintsPopup"));
+			Assert.False(RatingPopup.shouldShowRatingPopup());
+		}
+	}
+
+	[Fact]
 	public void RestartResetsTheBoardAndMenuButtonGoesBackToTheWorldPage()
 	{
 		using (GameRun game = new GameRun())
