@@ -4,14 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing {
 	public enum ProductType { Consumable, NonConsumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { PaymentDeclined }
-	public enum InitializationFailureReason { PurchasingUnavailable }
+	public enum InitializationFailureReason { }
 
 	public class ProductDefinition {
 		public string id { get; }
-		public ProductType type { get; }
-		public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+		public ProductDefinition(string id) { this.id = id; }
 	}
 
 	public class ProductMetadata {
@@ -47,14 +46,12 @@ namespace UnityEngine.Purchasing {
 		void InitiatePurchase(string productId);
 	}
 
-	public interface IStoreExtension { }
-
-	public interface IAppleExtensions : IStoreExtension {
+	public interface IAppleExtensions {
 		void RestoreTransactions(Action<bool> callback);
 	}
 
 	public interface IExtensionProvider {
-		T GetExtension<T>() where T : IStoreExtension;
+		T GetExtension<T>();
 	}
 
 	public class StandardPurchasingModule {
@@ -67,7 +64,7 @@ namespace UnityEngine.Purchasing {
 		public static ConfigurationBuilder Instance(StandardPurchasingModule module) { return new ConfigurationBuilder(); }
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type) {
-			definitions.Add(new ProductDefinition(id, type));
+			definitions.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -109,7 +106,7 @@ namespace UnityEngine.Purchasing {
 			}
 		}
 
-		public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
+		public T GetExtension<T>() { return (T)(object)this; }
 
 		public void RestoreTransactions(Action<bool> callback) { callback(true); }
 	}

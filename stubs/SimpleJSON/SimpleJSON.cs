@@ -20,7 +20,7 @@ namespace SimpleJSON {
 					return o;
 				case JsonValueKind.Array:
 					JSONArray a = new JSONArray();
-					foreach (JsonElement c in e.EnumerateArray()) a.Add(convert(c));
+					foreach (JsonElement c in e.EnumerateArray()) a[-1] = convert(c);
 					return a;
 				case JsonValueKind.String: return new JSONData(e.GetString());
 				case JsonValueKind.Null: return null;
@@ -41,12 +41,8 @@ namespace SimpleJSON {
 		public virtual int Count { get { return 0; } }
 		public virtual IEnumerable<JSONNode> Children { get { return Enumerable.Empty<JSONNode>(); } }
 		public virtual IEnumerable<string> Keys { get { return Enumerable.Empty<string>(); } }
-		public virtual void Add(string key, JSONNode item) { }
-		public void Add(JSONNode item) { Add("", item); }
 		public virtual JSONNode Remove(string key) { return null; }
-		public virtual JSONNode Remove(int index) { return null; }
 		public JSONArray AsArray { get { return this as JSONArray; } }
-		public JSONClass AsObject { get { return this as JSONClass; } }
 
 		public static implicit operator JSONNode(string s) { return s == null ? null : new JSONData(s); }
 		public static implicit operator string(JSONNode n) { return n == null ? null : n.Value; }
@@ -72,14 +68,6 @@ namespace SimpleJSON {
 		}
 		public override int Count { get { return list.Count; } }
 		public override IEnumerable<JSONNode> Children { get { return list; } }
-		public override void Add(string key, JSONNode item) { list.Add(item); }
-		public override JSONNode Remove(int index) {
-			if (index < 0 || index >= list.Count) return null;
-			JSONNode n = list[index];
-			list.RemoveAt(index);
-			return n;
-		}
-		public List<JSONNode>.Enumerator GetEnumerator() { return list.GetEnumerator(); }
 		public override string ToString() { return "[" + string.Join(",", list.Select(JSON.write)) + "]"; }
 	}
 
@@ -96,12 +84,10 @@ namespace SimpleJSON {
 		public override int Count { get { return dict.Count; } }
 		public override IEnumerable<JSONNode> Children { get { return dict.Values; } }
 		public override IEnumerable<string> Keys { get { return dict.Keys; } }
-		public override void Add(string key, JSONNode item) { dict[key] = item; }
 		public override JSONNode Remove(string key) {
 			JSONNode n;
 			return dict.Remove(key, out n) ? n : null;
 		}
-		public Dictionary<string, JSONNode>.Enumerator GetEnumerator() { return dict.GetEnumerator(); }
 		public override string ToString() {
 			return "{" + string.Join(",", dict.Select(p => JSON.quote(p.Key) + ":" + JSON.write(p.Value))) + "}";
 		}

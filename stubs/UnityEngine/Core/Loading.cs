@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
-		public override string ToString() => text;
 	}
 
 	public static class Resources
@@ -34,26 +32,18 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		static string pending, active;
+		static string pending;
 
 		// Host side: the code that builds a scene's objects, run by LoadScene(name).
 		public static void RegisterScene(string name, Action build) { builders[name] = build; }
-
-		public static Scene GetActiveScene() => new Scene { name = active };
 
 		// Inside a frame the load happens once the frame has ended, as in Unity; outside one, at once.
 		public static void LoadScene(string sceneName)
@@ -70,7 +60,6 @@ namespace UnityEngine.SceneManagement
 			pending = null;
 			foreach (GameObject go in GameObject.all.ToArray())
 				if (go.transform.parent == null && !go.keepOnLoad) PlayerLoop.DestroyNow(go);
-			active = name;
 			PlayerLoop.Build(builders[name]);
 		}
 	}

@@ -33,10 +33,7 @@ namespace UnityEngine
 			t.gameObject.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) => Instantiate<Object>(original);
-		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+		public static T Instantiate<T>(T original) where T : Object
 		{
 			GameObject prefab = original as GameObject ?? (original as Component)?.gameObject;
 			if (prefab?.factory == null) throw new NotSupportedException("Instantiate needs a prefab made by Resources.Prefab or Resources.RegisterPrefab");
@@ -44,17 +41,8 @@ namespace UnityEngine
 			PlayerLoop.Build(() => {
 				made = prefab.factory();
 				made.name = (prefab.name ?? made.name) + "(Clone)";
-				if (parent != null) made.transform.SetParent(parent, worldPositionStays);
 			});
 			return original is GameObject ? made as T : made.GetComponent(original.GetType()) as T;
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T made = Instantiate(original);
-			Transform t = made as Transform ?? (made as GameObject)?.transform ?? (made as Component).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return made;
 		}
 
 		public static Object[] FindObjectsOfType(Type type)
@@ -71,7 +59,6 @@ namespace UnityEngine
 			return (Object[])arr;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 	}
 
 	public sealed class GameObject : Object
@@ -85,7 +72,6 @@ namespace UnityEngine
 		public Transform transform { get; internal set; }
 		public GameObject gameObject => this;
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -132,8 +118,7 @@ namespace UnityEngine
 		{
 			if (typeof(Transform).IsAssignableFrom(type)) return type == typeof(RectTransform) ? MakeRectTransform() : transform;
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			adding = this;
 			var c = (Component)Activator.CreateInstance(type, true);
 			components.Add(c);
@@ -162,23 +147,9 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => components.Where(c => c is T).Cast<T>().ToArray();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var found = new List<T>();
-			Collect(transform, includeInactive, found);
-			return found.ToArray();
-		}
-		static void Collect<T>(Transform t, bool includeInactive, List<T> found)
-		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-			found.AddRange(t.gameObject.GetComponents<T>());
-			foreach (Transform c in t.children) Collect(c, includeInactive, found);
-		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -203,29 +174,12 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public bool CompareTag(string t) => gameObject.tag == t;
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
 	}
 
-	public class Behaviour : Component
-	{
-		bool enabledValue = true;
-		public bool enabled
-		{
-			get => enabledValue;
-			set { if (enabledValue == value) return; enabledValue = value; PlayerLoop.Refresh(gameObject, false); }
-		}
-		public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
-	}
+	public class Behaviour : Component { }
 
 	public class MonoBehaviour : Behaviour
 	{
@@ -245,24 +199,14 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.routine == routine) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this) c.done = true; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class SerializePrivateVariables : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
 }

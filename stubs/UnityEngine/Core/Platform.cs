@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool isShowingSplashScreen => false;
 		public static void OpenURL(string url) => Console.WriteLine("[open url] " + url);
-		// Sends OnApplicationQuit to the live behaviours, as Unity does when the app closes.
 		public static void Quit() => PlayerLoop.SendAll("OnApplicationQuit");
 	}
 
@@ -59,15 +58,11 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-		public static void DeleteKey(string key) { DeleteFrom(key); Save(); }
-		public static void DeleteAll() { store = new Store(); Save(); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + (message ?? "Null"));
 		public static void LogError(object message) => Console.WriteLine("Error: " + (message ?? "Null"));
 		public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
 	}
@@ -82,7 +77,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }

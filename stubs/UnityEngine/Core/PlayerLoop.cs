@@ -93,7 +93,7 @@ namespace UnityEngine
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
 				if (go.activeInHierarchy && !mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
 				bool active = go.activeInHierarchy;
-				bool live = active && mb.enabled && !mb.destroyed;
+				bool live = active && !mb.destroyed;
 				if (live && !mb.live)
 				{
 					mb.live = true;
@@ -138,7 +138,6 @@ namespace UnityEngine
 			if (mb.awoken) Send(mb, "OnDestroy");
 		}
 
-		// Sends a message to every live behaviour, e.g. Application.Quit's OnApplicationQuit.
 		internal static void SendAll(string message)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.live && !mb.destroyed) Send(mb, message);
@@ -182,17 +181,15 @@ namespace UnityEngine
 		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;

@@ -43,8 +43,6 @@ namespace UnityEngine
 			get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
 			set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -71,10 +69,6 @@ namespace UnityEngine
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-		public Transform root => parentValue == null ? this : parentValue.root;
-		public bool IsChildOf(Transform p) => this == p || (parentValue != null && parentValue.IsChildOf(p));
-
-		public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
 		public void SetSiblingIndex(int index)
 		{
 			if (parentValue == null) return;
@@ -82,15 +76,12 @@ namespace UnityEngine
 			parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
 		}
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 	}
 
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchoredPosition
 		{
@@ -107,16 +98,6 @@ namespace UnityEngine
 			get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
 			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
 		}
-		// Stretched anchors add the parent's share of its size, as in Unity.
-		public Rect rect
-		{
-			get
-			{
-				Vector2 size = sizeDelta;
-				if (parent is RectTransform p && anchorMin != anchorMax)
-					size += Vector2.Scale(p.rect.size, anchorMax - anchorMin);
-				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-			}
-		}
+		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }

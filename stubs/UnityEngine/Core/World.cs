@@ -3,17 +3,15 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
 		public float aspect => Screen.width / (float)Screen.height;
 
-		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main
 		{
 			get
 			{
 				foreach (GameObject go in GameObject.all)
-					if (go.CompareTag("MainCamera") && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
+					if (go.CompareTag("MainCamera") && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c) return c;
 				return null;
 			}
 		}
@@ -52,7 +50,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
@@ -66,7 +63,7 @@ namespace UnityEngine
 			foreach (GameObject go in GameObject.all)
 				if (go.activeInHierarchy)
 					foreach (BoxCollider2D box in go.GetComponents<BoxCollider2D>())
-						if (box.enabled && box.Holds(origin)) hit = new RaycastHit2D { collider = box, point = origin };
+						if (box.Holds(origin)) hit = new RaycastHit2D { collider = box };
 			return hit;
 		}
 	}

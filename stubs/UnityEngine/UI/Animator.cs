@@ -94,7 +94,7 @@ namespace UnityEngine
 		{
 			foreach (Animator a in live.ToArray()) {
 				if (a == null) live.Remove(a);
-				else if (a.enabled && a.gameObject.activeInHierarchy) a.Advance(deltaTime);
+				else if (a.gameObject.activeInHierarchy) a.Advance(deltaTime);
 			}
 		}
 

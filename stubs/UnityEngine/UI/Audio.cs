@@ -3,13 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class AudioClip : Object
-	{
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name };
-		}
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{

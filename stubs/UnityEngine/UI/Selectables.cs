@@ -14,7 +14,7 @@ namespace UnityEngine.UI
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
 				if (g != null && !g.interactable) return false;
 			}
-			return interactable && enabled && gameObject.activeInHierarchy;
+			return interactable && gameObject.activeInHierarchy;
 		}
 	}
 

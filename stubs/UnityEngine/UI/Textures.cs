@@ -1,11 +1,10 @@
 // Stand-in for Unity's Texture2D and Sprite: sizes kept, pixels always blank; PNGs are real files.
-using System;
 using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGBA32 }
 
 	public class Texture2D : Object
 	{
@@ -69,20 +68,17 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
 
 		public Bounds bounds
 		{
-			get { return new Bounds((rect.size * 0.5f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit); }
+			get { return new Bounds(rect.size / pixelsPerUnit); }
 		}
 
-		// pivot is given normalised (0..1) and kept in pixels, as in Unity.
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
 		}
 	}
 }
