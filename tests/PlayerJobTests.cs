@@ -21,6 +21,14 @@ public class PlayerJobTests
 	static readonly string[] SolveLevel9 = { "press 212 667", "move 375 667", "move 538 667", "release 538 667",
 		"press 375 830", "move 375 667", "move 375 504", "release 375 504" };
 
+	static void CompleteLevel9AfterRelaunch(GameRun game)
+	{
+		game.Start();
+		game.Run("wait 1", "click Btn_map9", "wait 2");
+		game.Run(SolveLevel9);
+		game.Wait(2);
+	}
+
 	static Color Colour(GameRun game, string name) { return game.Find<Image>(name).color; }
 
 	[Fact]
@@ -146,10 +154,7 @@ public class PlayerJobTests
 		{
 			GameManager.instance.saveWorldLevelProgress(1, 31);
 			AdsHelper.instance.addScoreAfterAdsShown(-AdsHelper.instance.getAdsShowScore());
-			game.Start();
-			game.Run("wait 1", "click Btn_map9", "wait 2");
-			game.Run(SolveLevel9);
-			game.Wait(2);
+			CompleteLevel9AfterRelaunch(game);
 			Assert.Contains("[ad] Chartboost interstitial", game.Output);
 			Assert.Equal(17f, AdsHelper.instance.getAdsShowScore());
 			string unlock = game.Run("show UnlockWorldPopup");
@@ -170,10 +175,7 @@ public class PlayerJobTests
 		{
 			GameManager.instance.saveWorldLevelProgress(1, 41);
 			PlayerPrefs.SetInt("kShowRatingPopupCounterSaveKey", 30);
-			game.Start();
-			game.Run("wait 1", "click Btn_map9", "wait 2");
-			game.Run(SolveLevel9);
-			game.Wait(2);
+			CompleteLevel9AfterRelaunch(game);
 			Assert.DoesNotContain("[ad]", game.Output);
 			Assert.True(GameManager.instance.isWorldCompleted(WorldType.World1));
 			game.Run("click WorldCompletedOkButton", "wait 1");
