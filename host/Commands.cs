@@ -10,6 +10,9 @@ using UnityEngine.UI;
 
 public static class Commands
 {
+	// The scene events that have no button in the host: the developer tools' start and the prototype's map choice.
+	static readonly string[] SceneEvents = { "AppController showEditorMenuView", "LevelFactory createLevelNow" };
+
 	// A fresh start on a data folder: every object of an earlier run is dropped, then the scene is loaded.
 	public static void Start(string dataPath, string scene = "LaunchScn")
 	{
@@ -46,7 +49,10 @@ public static class Commands
 					field.text = string.Join(" ", a.Skip(2));
 					field.onEndEdit.Invoke(field.text);
 					break;
-				case "send": Find(a[1]).SendMessage(a[2], a.Length > 3 ? Arg(a[3]) : null); break;
+				case "send":
+					if (!SceneEvents.Contains(a[1] + " " + a[2])) return "no scene event " + a[1] + " " + a[2];
+					Find(a[1]).SendMessage(a[2], a.Length > 3 ? Arg(a[3]) : null);
+					break;
 				case "press":
 				case "move":
 				case "release":

@@ -1,4 +1,4 @@
-// Starts the game from its launch scene and plays it with the host commands read from stdin; the argument is the data folder.
+// Starts the game from its launch scene and plays it with the host commands read from stdin; the arguments are the data folder and the scene to start.
 using System;
 using UnityEngine;
 
@@ -6,7 +6,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Commands.Start(args.Length > 0 ? args[0] : "./save");
+		Commands.Start(args.Length > 0 ? args[0] : "./save", args.Length > 1 ? args[1] : "LaunchScn");
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 		{

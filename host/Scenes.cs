@@ -1,4 +1,4 @@
-// Unity's part: the two scenes, the prefabs and the animation clips the scripts expect, built in code.
+// Unity's part: the three scenes, the prefabs and the animation clips the scripts expect, built in code.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -19,6 +19,7 @@ public static class Scenes
 	{
 		SceneManager.RegisterScene("LaunchScn", BuildLaunch);
 		SceneManager.RegisterScene("GameScn", BuildGame);
+		SceneManager.RegisterScene("FactoryScn", BuildFactory);
 		Resources.RegisterPrefab("Prefabs_Menu/WorldPage", WorldPagePrefab);
 		Resources.RegisterPrefab("Prefabs_Menu/MenuLevelBtn", MenuLevelBtnPrefab);
 		Resources.RegisterPrefab("Prefabs_Menu/LevelButton", () => { Toggle t = Tgl("LevelButton", null, 0, 0, null); Txt("Text", t.transform); return t.gameObject; });
@@ -67,11 +68,7 @@ public static class Scenes
 		AppController app = Go("AppController").AddComponent<AppController>();
 		app.gameObject.AddComponent<AdsHelper>();
 		Go("IAPManager").AddComponent<MyIAPManager>();
-		GameObject cam = Go("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -10);
-		cam.AddComponent<Camera>();
-		cam.AddComponent<CameraScript>();
+		MainCamera().AddComponent<CameraScript>();
 		Transform canvas = MakeCanvas("Canvas", null);
 		Menu(app, canvas);
 		GameHUD hud = GamePlay(app, canvas);
@@ -79,6 +76,13 @@ public static class Scenes
 		WorldsViews(app, canvas);
 		EditorMenu(app);
 		LevelEditor(app);
+	}
+
+	// The prototype board alone: the level package, the camera and LevelFactory with its map label and Restart (its Start opens map 1).
+	public static void BuildFactory()
+	{
+		Go("LevelManager").AddComponent<LevelManager>();
+		MainCamera();
 		LevelFactory factory = Go("LevelFactory").AddComponent<LevelFactory>();
 		factory.boardTiles = new List<Tile>();
 		factory.snakes = new List<Snake>();
@@ -86,6 +90,15 @@ public static class Scenes
 		factory.canvasObject = fc.gameObject;
 		factory.mapDescObject = Txt("FactoryMapDesc", fc, 0, 1150).gameObject;
 		Btn("FactoryRestart", fc, 600, 1150, factory.restartButtonClicked, "Restart");
+	}
+
+	static GameObject MainCamera()
+	{
+		GameObject cam = Go("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		cam.AddComponent<Camera>();
+		return cam;
 	}
 
 	static void Menu(AppController app, Transform canvas)

@@ -198,7 +198,12 @@ public class AppController : MonoBehaviour {
 	}
 
 	public void showEditorMenuView() {
-		navToViewObject (editorMenuObject);
+		// Already on the stack (after a save): go back to it instead of pushing it again.
+		if (viewControllerNavStack.Contains (editorMenuObject)) {
+			while (viewControllerNavStack[viewControllerNavStack.Count - 1] != editorMenuObject) navBackToViewObject ();
+		} else {
+			navToViewObject (editorMenuObject);
+		}
 
         Transform lCanvasTransform = editorMenuObject.transform.Find("Canvas");
         Transform lPanelTransform = lCanvasTransform.transform.Find("Panel");

@@ -149,10 +149,10 @@ public class FtpView : MonoBehaviour {
 	public void downloadNewVersionToServer()
 	{
 		LevelManager levelManager = Singleton<LevelManager>.instance;
-		levelManager.currentPackageName = onlineLatestVersionName;
 
 		if(onlineLatestVersionName.Length > 0)
 		{
+			levelManager.currentPackageName = onlineLatestVersionName;
 			ftpClient.download("levels/" + onlineLatestVersionName, Application.persistentDataPath + "/" + onlineLatestVersionName);
 		}
 

@@ -28,8 +28,6 @@ public class GameManager : Singleton<GameManager> {
 		if (!PlayerPrefs.HasKey (kCurrentUnlockedWorldSaveKey)) {
 			resetAllProgress ();
 			PlayerPrefs.SetInt (kOwnedHintsSaveKey, 0);
-			Singleton<SoundController>.instance.musicOnOff = true;
-			Singleton<SoundController>.instance.sfxOnOff = true;
 			Singleton<TimerManager>.instance.firstInitCountingTimer ();
 			Singleton<AdsHelper>.instance.initAdsScoreCounter ();
 			RatingPopup.initRatingPopupCounter ();

@@ -31,6 +31,7 @@ public class LevelFactory : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		createLevelNow (1);
 	}
 	
 	// Update is called once per frame

@@ -16,6 +16,11 @@ public class SoundController : Singleton<SoundController>
 	
 		void Start ()
 		{
+				// First launch: both switches start on.
+				if (!PlayerPrefs.HasKey ("kSetting_Music_SaveStr")) {
+						sfxOnOff = true;
+						PlayerPrefsX.SetBool ("kSetting_Music_SaveStr", true);
+				}
 				// Menu music starts only when a source is assigned and the music switch is on.
 				if (audioSource != null) {
 						playMenuBgm ();

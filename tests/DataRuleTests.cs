@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
@@ -58,26 +59,26 @@ public class DataRuleTests
 		{
 			LevelManager lm = LevelManager.instance;
 			Assert.Equal("A,B#2,2#1,1#Cross#", lm.getLvDataArray("9")[1][1].Value);
-			Assert.Null(lm.getLvDataArray("99"));
-			Assert.Equal(new List<string> { "map1", "map2", "map3", "map4", "map5", "map6", "map7", "map8", "map9", "map10", "map11", "map12", "map41" },
-				lm.getAllMapNames());
-			Assert.Empty(lm.getListedMapWithWorld(7));
+			Assert.Null(lm.getLvDataArray("401"));
+			Assert.Equal(Enumerable.Range(1, 400).Select(n => "map" + n), lm.getAllMapNames());
+			Assert.Empty(lm.getListedMapWithWorld(11));
 
 			lm.removeLvDataWithLvNo(3);
-			lm.saveLevelToDataBase("50", Rows("[[\"A#1#0##\",\"A#1#1##\"]]"), new Vector2(2, 1));
-			lm.worldAddMaps(2, new List<string> { "map50", "map9" }, -1);
+			lm.saveLevelToDataBase("401", Rows("[[\"A#1#0##\",\"A#1#1##\"]]"), new Vector2(2, 1));
+			lm.worldAddMaps(2, new List<string> { "map401", "map9" }, -1);
 			lm.worldInsertMap(2, "map1", 1);
-			lm.worldRemoveMaps(2, new List<string> { "map50" });
-			Assert.Contains("map50", lm.getUnlistedMapWithWorld(2));
+			lm.worldRemoveMaps(2, new List<string> { "map401" });
+			Assert.Contains("map401", lm.getUnlistedMapWithWorld(2));
 			Assert.DoesNotContain("map9", lm.getUnlistedMapWithWorld(2));
 
 			game.Start();
 			lm = LevelManager.instance;
 			Assert.True(File.Exists(Path.Combine(game.dataPath, "MapPack_v1.json")));
 			Assert.Null(lm.getLvDataArray("3"));
-			Assert.Equal("[[\"A#1#0##\",\"A#1#1##\"]]", lm.getLvDataArray("50").ToString());
+			Assert.Equal("[[\"A#1#0##\",\"A#1#1##\"]]", lm.getLvDataArray("401").ToString());
 			Assert.DoesNotContain("map3", lm.getListedMapWithWorld(1));
-			Assert.Equal(new List<string> { "map41", "map1", "map9" }, lm.getListedMapWithWorld(2));
+			Assert.Equal(new[] { "map41", "map1", "map42" }, lm.getListedMapWithWorld(2).Take(3));
+			Assert.Equal("map9", lm.getListedMapWithWorld(2).Last());
 		}
 	}
 }

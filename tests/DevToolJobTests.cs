@@ -33,11 +33,11 @@ public class DevToolJobTests
 			string list = game.Run("show LevelList");
 			Assert.All(LevelManager.instance.getAllMapNames(), map => Assert.Contains("Btn_" + map + " ", list));
 			game.Run("type RemoveLevelField 12", "click RemoveLevelButton", "wait 0.1");
-			Assert.DoesNotContain("map12", Pack(game));
+			Assert.DoesNotContain("\"map12\"", Pack(game));
 			Assert.DoesNotContain("Btn_map12 ", game.Run("show LevelList"));
 
 			game.Run("click NewLevelButton", "wait 0.1");
-			Assert.Contains("\"map 42\"", game.Run("show EditingMap"));
+			Assert.Contains("\"map 401\"", game.Run("show EditingMap"));
 			game.Run("click EditorLevelBack", "type NewLevelField 13", "click NewLevelButton", "wait 0.1");
 			Assert.Contains("\"map 13\"", game.Run("show EditingMap"));
 
@@ -58,15 +58,19 @@ public class DevToolJobTests
 			game.Run("click NewLevelButton", "wait 0.1", "type RowField 1", "type ColField 3", "click Snake_A");
 			game.Run(Drag.Split('|'));
 			game.Run("click Mech_Anchor", "press 375 667", "release 375 667", "click SaveButton", "wait 0.2");
-			Assert.Contains("\"map42\":[[\"A#2#0##\",\"A#2#1#Anchor#\",\"A#2#2##\"]]", Pack(game));
-			Assert.True(File.Exists(Path.Combine(game.dataPath, "MapImage", "map42.png")));
-			Assert.Contains("Btn_map42 ", game.Run("show LevelList"));
+			Assert.Contains("\"map401\":[[\"A#2#0##\",\"A#2#1#Anchor#\",\"A#2#2##\"]]", Pack(game));
+			Assert.True(File.Exists(Path.Combine(game.dataPath, "MapImage", "map401.png")));
+			Assert.Contains("Btn_map401 ", game.Run("show LevelList"));
+			game.Run("click ModeButton", "click LevelList/Btn_map5", "wait 0.1", "click EditorLevelBack");
+			Assert.Contains("Btn_map5 ", game.Run("show LevelList"));
 
 			string[] maps = LevelManager.instance.getAllMapNames().ToArray();
-			game.Run("click ModeButton", "click LevelList/Btn_map1", "wait 0.1", "click CaptureButton 2", "wait 3");
+			game.Run("click LevelList/Btn_map1", "wait 0.1", "click CaptureButton 2", "wait 25");
 			Assert.Equal(maps, LevelManager.instance.getAllMapNames());
 			Assert.All(maps, map => Assert.True(File.Exists(Path.Combine(game.dataPath, "MapImage", map + ".png")), map));
-			Assert.Contains("LevelList", game.Run("show EditorMenuView"));
+			game.Run("show LevelList", "click EditorBack", "wait 0.5");
+			Assert.Null(GameObject.Find("EditorMenuView"));
+			Assert.Contains("WORLD1 (375, 667)", game.Run("show MenuContent"));
 		}
 	}
 
@@ -81,14 +85,14 @@ public class DevToolJobTests
 
 			game.Run("click AddModeToggle", "wait 0.1", "click EditMapList/Btn_map41", "click ActionButton", "wait 0.1");
 			Assert.Equal("map41", Listed(1).Last());
-			Assert.Contains("\"map12\",\"map41\"]", Pack(game));
+			Assert.Contains("\"map40\",\"map41\"]", Pack(game));
 
 			game.Run("click RemoveModeToggle", "wait 0.1", "click EditMapList/Btn_map41", "click ActionButton", "wait 0.1");
 			Assert.DoesNotContain("map41", Listed(1));
 
 			game.Run("click InsertModeButton", "click EditMapList/Btn_map12", "click EditMapList/Btn_map1/Btn_+");
 			Assert.Equal(new[] { "map12", "map1", "map2" }, Listed(1).Take(3));
-			Assert.Equal(12, Listed(1).Length);
+			Assert.Equal(40, Listed(1).Length);
 		}
 	}
 
@@ -146,6 +150,14 @@ public class DevToolJobTests
 				Assert.Equal(new[] { "map98" }, LevelManager.instance.getAllMapNames());
 				Assert.Contains("\"MapPack_v2.json\"", game.Run("show CurrentVersion"));
 				Assert.DoesNotContain("[ftp]", game.Output);
+
+				server.Kill();
+				server.WaitForExit();
+				game.Start();
+				game.Run("send AppController showEditorMenuView", "click FtpButton", "click DownloadLatestButton");
+				Assert.Contains("[ftp] list levels/", game.Output);
+				Assert.Equal("MapPack_v2.json", LevelManager.instance.currentPackageName);
+				Assert.Equal(new[] { "map98" }, LevelManager.instance.getAllMapNames());
 			}
 		}
 		finally
@@ -175,12 +187,15 @@ public class DevToolJobTests
 		using (GameRun game = new GameRun())
 		{
 			GameManager manager = GameManager.instance;
-			game.Run("send MenuContent maxAllProgress", "wait 0.1");
+			MenuContentScript menu = game.Find<MenuContentScript>("MenuContent");
+			menu.maxAllProgress();
+			game.Wait(0.1f);
 			Assert.All(Enumerable.Range(1, 10), w => Assert.Equal(40, manager.getWorldLevelProgress(w)));
 			Assert.Equal(WorldType.World10, manager.currentUnlockedWorld);
 			Assert.DoesNotContain("LockCover", game.Run("show WORLD2"));
 
-			game.Run("send MenuContent resetAllProgress", "wait 0.1");
+			menu.resetAllProgress();
+			game.Wait(0.1f);
 			Assert.Equal(1, manager.getWorldLevelProgress(1));
 			Assert.All(Enumerable.Range(2, 9), w => Assert.Equal(0, manager.getWorldLevelProgress(w)));
 			Assert.Equal(WorldType.World1, manager.currentUnlockedWorld);
@@ -191,9 +206,9 @@ public class DevToolJobTests
 	[Fact]
 	public void LevelFactoryClearsMapThenLoadsTheNext()
 	{
-		using (GameRun game = new GameRun())
+		using (GameRun game = new GameRun("FactoryScn"))
 		{
-			game.Run("send LevelFactory createLevelNow 1", "wait 0.1");
+			Assert.Null(GameObject.Find("AppController"));
 			game.Run(Drag.Split('|'));
 			Assert.Contains("\"Clear!!\"", game.Run("show GameEndCanvas"));
 			game.Wait(1.1f);

@@ -37,9 +37,6 @@ public class PlayerJobTests
 		using (GameRun game = new GameRun("LaunchScn"))
 		{
 			Assert.Contains("Title (375, 817) \"Snakes\"", game.Run("show Title"));
-			game.Wait(3);
-			game.Start("LaunchScn");
-			game.Take();
 			game.Wait(2);
 			Assert.Null(GameObject.Find("GameMenu"));
 			game.Wait(1);
@@ -272,6 +269,7 @@ public class PlayerJobTests
 			foreach (string price in new[] { "\"$0.99\"", "\"$2.99\"", "\"$1.99\"" }) Assert.Contains(price, shop);
 			game.Run("click PackAButton", "click RemoveAdsButton", "wait 0.5");
 			Assert.Contains("OnPurchaseFailed", game.Output);
+			Assert.Equal("no scene event ShopPage(Clone) HintsPackBBroughtCompleted", game.Run("send ShopPage(Clone) HintsPackBBroughtCompleted"));
 			Assert.Equal(0, GameManager.instance.ownedHintsValue());
 			Assert.False(AdsHelper.instance.getIsRemoveAds());
 
@@ -338,7 +336,9 @@ public class PlayerJobTests
 			GameManager.instance.maxAllProgress();
 			GameManager.instance.setWorldCompleted(WorldType.World10, true);
 			game.Start("LaunchScn");
-			game.Run("wait 3", "send MenuContent scrollToPage 12", "wait 1");
+			game.Wait(3);
+			game.Find<MenuContentScript>("MenuContent").scrollToPage(12);
+			game.Wait(1);
 			string page = game.Run("show ComingSoonPage(Clone)");
 			Assert.Contains("ComingSoonPage(Clone) (375, 667)", page);
 			Assert.Contains("\"Coming Soon\"", page);

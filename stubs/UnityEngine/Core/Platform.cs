@@ -87,7 +87,7 @@ namespace UnityEngine
 	{
 		static Vector3 mouse;
 		static bool held, pressedSince, releasedSince, down, up, heldNow;
-		static Touch[] current = new Touch[0], next;
+		static Touch[] current = new Touch[0];
 
 		public static Vector3 mousePosition => mouse;
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
@@ -108,9 +108,6 @@ namespace UnityEngine
 			if (!pressed && held) releasedSince = true;
 			held = pressed;
 		}
-		// Host side: the touches the next frame reports. Later frames age them on their own:
-		// Began and Moved become Stationary (no delta), Ended and Canceled ones are gone.
-		public static void SetTouches(params Touch[] touches) { next = touches; }
 
 		internal static void NextFrame()
 		{
@@ -118,17 +115,6 @@ namespace UnityEngine
 			up = releasedSince;
 			heldNow = held;
 			pressedSince = releasedSince = false;
-			if (next != null) { current = next; next = null; return; }
-			var aged = new List<Touch>();
-			foreach (Touch t in current)
-			{
-				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
-				Touch s = t;
-				s.phase = TouchPhase.Stationary;
-				s.deltaPosition = Vector2.zero;
-				aged.Add(s);
-			}
-			current = aged.ToArray();
 		}
 	}
 }
