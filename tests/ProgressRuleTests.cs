@@ -93,7 +93,9 @@ public class ProgressRuleTests
 			}
 			Assert.Equal(new[] { "Chartboost", "AdMob", "AppLovin", "Chartboost" }, All(game.Take(), @"\[ad\] (\w+) interstitial"));
 			Assert.Equal(77f, ads.getAdsShowScore());
-			ads.setIsRemoveAds(true);
+			UnityEngine.Purchasing.UnityPurchasing.markNextPurchasePaid();
+			game.Run("swipe MenuScroll 200", "wait 1", "click RemoveAdsButton", "wait 0.5");
+			Assert.True(ads.getIsRemoveAds());
 			ads.showAdsNow();
 			Assert.Equal(77f, ads.getAdsShowScore());
 			Assert.DoesNotContain("[ad]", game.Take());
