@@ -221,7 +221,7 @@ public class AdsHelper : Singleton<AdsHelper> {
 			break;
 		    case 1:
 			{
-                if (Advertisement.IsReady())
+                if (Advertisement.IsReady("rewardedVideo"))
                 {
 					//GA
 					Singleton<GAHelper>.instance.logEvent ("Behaviour", "Watch Video", "Unity", 0);
@@ -259,7 +259,7 @@ public class AdsHelper : Singleton<AdsHelper> {
 		if (lShowType == 0) {
 			return ChartboostSDK.Chartboost.hasRewardedVideo (ChartboostSDK.CBLocation.Default);
 		} else {
-			return Advertisement.IsReady ();
+			return Advertisement.IsReady ("rewardedVideo");
 		}
 	}
 
@@ -369,6 +369,10 @@ public class AdsHelper : Singleton<AdsHelper> {
     private void requestNewInterstitial()
     {
         String lInterstitialId = "YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID";
+        if (admobInterstitial != null)
+        {
+            admobInterstitial.Destroy();
+        }
         admobInterstitial = new GoogleMobileAds.Api.InterstitialAd(lInterstitialId);
         admobInterstitial.OnAdClosed += (o, a) => AdmobInterstitialAdsClosed();
 

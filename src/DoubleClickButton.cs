@@ -14,10 +14,10 @@ public class DoubleClickButton : MonoBehaviour, IPointerClickHandler
     // Update is called once per frame
     void Update () {
 
-        // Touch input is polled every frame. The handler fires on each frame where a touch reports
-        // tapCount 2.
+        // Touch input is polled every frame. The handler fires once, on the frame where the second
+        // tap of a double tap begins.
         foreach(Touch touch in Input.touches){
-            if(touch.tapCount == 2 ){
+            if(touch.tapCount == 2 && touch.phase == TouchPhase.Began){
                 Debug.Log("double tapped");
                 captureAllMapNow();
             }

@@ -48,10 +48,10 @@ public class FtpView : MonoBehaviour {
 				versionStr = versionStr.removeString("MapPack_v");
 				versionStr = versionStr.removeString(".json");
 				Debug.Log("versionStr" + versionStr);
-				// Every listed name containing the prefix must leave a bare integer once prefix
-				// and extension are removed, or int.Parse throws.
-				int curVersionNo = int.Parse(versionStr);
-				if(curVersionNo > latestVersionNo)
+				// A listed name containing the prefix counts only when a bare integer is left
+				// once prefix and extension are removed.
+				int curVersionNo;
+				if(int.TryParse(versionStr, out curVersionNo) && curVersionNo > latestVersionNo)
 				{
 					latestVersionNo = curVersionNo;
 				}

@@ -829,7 +829,7 @@ public class GamePlayScript : MonoBehaviour
 
         // Cancel all animation
         foreach(int lDescrIDStack in ltDescrIDStacks) {
-            LeanTween.cancel(lDescrIDStack, true);
+            LeanTween.cancel(lDescrIDStack, false);
         }
         ltDescrIDStacks.Clear();
 

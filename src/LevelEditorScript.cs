@@ -324,6 +324,7 @@ public class LevelEditorScript : MonoBehaviour {
 			foreach (Transform child in boardHolder.transform) {
 				GameObject.Destroy(child.gameObject);
 			}
+			GameObject.Destroy(boardHolder.gameObject);
 		}
 
 		//remove old tilesObj
@@ -430,24 +431,26 @@ public class LevelEditorScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Empty input is ignored. int.Parse throws on text that is not a number.
+	/// Empty input, or text that is not a number, is ignored.
 	/// </summary>
 	public void rowValueChanged(string arg0){
-		if(arg0.Length<= 0){
+		int value;
+		if(arg0.Length<= 0 || !int.TryParse(arg0, out value)){
 			return;
 		}
 		// The new size is stored first, because createBoard reads it back from storage.
-		this.row = int.Parse(arg0);
+		this.row = value;
 		StorageHelper.setIntForKey(this.row, "kEditRowKey");
 		clearBoard();
 		createBoard();
 	}	
 	
 	public void colValueChanged(string arg0){
-		if(arg0.Length<= 0){
+		int value;
+		if(arg0.Length<= 0 || !int.TryParse(arg0, out value)){
 			return;
 		}
-		this.col = int.Parse(arg0);
+		this.col = value;
 		StorageHelper.setIntForKey(this.col,"kEditColKey");
 		clearBoard();
 		createBoard();

@@ -246,8 +246,8 @@ public class LevelFactory : MonoBehaviour
 			}
 		}
 
-		//not if entering any walls
-		if (isEmptyTile(currentTile) == false) {
+		//not if entering any walls; a crossing may already hold another snake
+		if (tile.tileContentType != TileContentType.TileCross && isEmptyTile(currentTile) == false) {
 			validMove = false;
 		}
 		//not if this tile is blocked by wall
@@ -281,8 +281,10 @@ public class LevelFactory : MonoBehaviour
 				validMove = false;
 			}
 		} else if (tile.tileContentType == TileContentType.TileCross) { //cross
-			// This overrides all earlier checks, including adjacency and walls.
-			validMove = true;
+			// A crossing takes at most two snakes, and only by a step the checks above allow.
+			if (snakes.FindAll(s => s.tiles.Contains(tile)).Count >= 2) {
+				validMove = false;
+			}
 		} else if (tile.tileContentType == TileContentType.TileBox) { //box
 			// Snakes can never enter a box tile; boxes are moved only by dragging them.
 			validMove = false;
@@ -356,8 +358,7 @@ public class LevelFactory : MonoBehaviour
 				validMove = false;
 			}
 		} else if (nextTile.tileContentType == TileContentType.TileCross) { //cross
-			// As for snakes, a crossing accepts a box whatever the earlier checks found.
-			validMove = true;
+			// As for snakes, a crossing takes a box only by a step the checks above allow.
 		} else if (nextTile.tileContentType == TileContentType.TileBox) { //box
 			validMove = false;
 		}

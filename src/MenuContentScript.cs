@@ -52,10 +52,10 @@ public class MenuContentScript : MonoBehaviour {
             currentPage = pageNo;
 
             // With dummyPageNo 2, page 2 gives index 0, which is world 1. Settings on page 0 gives
-            // -2.
+            // -2, and the coming-soon page after the last world gives worldPages.Count.
             int worldPageIndex = currentPage - dummyPageNo;
             if (needUpdateMenuWorld) {
-                if (worldPageIndex >= 0) {
+                if (worldPageIndex >= 0 && worldPageIndex < worldPages.Count) {
                     Debug.Log ("Menu worldPageIndex update");
                     // World numbers are 1-based, and the last played level is reset to level 1 of
                     // that world.

@@ -13,6 +13,7 @@ public class SnakeBodyPart : MonoBehaviour {
 
     Vector2 orgSize;
     Vector2 orgAnchorPos;
+    int bounceTweenID;
 
     Vector2 tileOrgSize = Vector2.zero;
     public Vector2 headingDirection;
@@ -133,6 +134,7 @@ public class SnakeBodyPart : MonoBehaviour {
   public void animateBounce(float bounceSize, float aniDur, System.Action onComplete) {
     // reverse earlier affect 
     if (orgSize != Vector2.zero) {
+      LeanTween.cancel(bounceTweenID);
       if (headingDirection == Vector2.right) {
         rectTransform.pivot = new Vector2(0f, 0.5f);
       }
@@ -164,7 +166,7 @@ public class SnakeBodyPart : MonoBehaviour {
 
       rectTransform.pivot = new Vector2(0.5f, 0.5f);
 
-      LeanTween.value(gameObject, 0f, 1f, aniDur).
+      bounceTweenID = LeanTween.value(gameObject, 0f, 1f, aniDur).
                       setOnUpdate((float val) => {
                         // A triangle wave: 0 to bounceSize over the first half, back to 0 over the
                         // second, e.g. val 0.75 gives half of bounceSize.
@@ -193,7 +195,8 @@ public class SnakeBodyPart : MonoBehaviour {
                           rectTransform.pivot = new Vector2(0.5f, 1f);
                         }
                         rectTransform.anchoredPosition = orgAnchorPos;
-                      });
+                        orgSize = Vector2.zero;
+                      }).id;
     }
   }
 

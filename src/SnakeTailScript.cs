@@ -61,6 +61,8 @@ public class SnakeTailScript : MonoBehaviour {
 	}
 
 	public void animateShowTail(Vector2 tileSize, Vector2 direction, float aniDur){
+		// A hide still waiting on its delay would shrink the tail after this show.
+		LeanTween.cancel (gameObject, false);
 		Vector2 orgSize = gameObject.GetComponent<RectTransform> ().sizeDelta;
 
 		float showCellSizeRatio = 0.5f;

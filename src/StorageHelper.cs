@@ -26,12 +26,13 @@ public class StorageHelper : Singleton < StorageHelper >
 		public static void writeStringToFile (string path, string fileName, string stringToSave)
 		{
 				// An empty path saves straight into the persistent data folder. Otherwise it adds
-				// one subfolder, e.g. path "saves" and file "a.txt" give
+				// one subfolder, made when missing, e.g. path "saves" and file "a.txt" give
 				// "<persistent>/saves/a.txt".
 				string tempPath = Application.persistentDataPath + "/";
 
 				if (path.Length > 0) {
 						tempPath = tempPath + path + "/";
+						Directory.CreateDirectory (tempPath);
 				}
 				string filePath = tempPath + fileName;
 

@@ -30,9 +30,10 @@ public class TimerManager : Singleton<TimerManager>
 		void Start ()
 		{
 				// This reads the text written by targetTime.ToString() in firstInitCountingTimer
-				// or startCountingForSeconds.
+				// or startCountingForSeconds; before either has run it is empty, and the target
+				// stays at its earliest value, so the first free hint is due at once.
 				string savedTargetTime = PlayerPrefs.GetString (targetDateTimeSaveKey);
-				targetTime = DateTime.Parse (savedTargetTime);
+				DateTime.TryParse (savedTargetTime, out targetTime);
 
 				Init ();	
 		}

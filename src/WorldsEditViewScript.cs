@@ -99,8 +99,8 @@ public class WorldsEditViewScript : MonoBehaviour
 
 
 	/// <summary>
-	/// Destroys and rebuilds every map button and its insert button; selectedMaps is not cleared
-	/// here, so it may hold toggles already destroyed.
+	/// Destroys and rebuilds every map button and its insert button; the selection goes with the
+	/// destroyed toggles.
 	/// </summary>
 	public void refreshWorlds ()
 	{
@@ -108,6 +108,7 @@ public class WorldsEditViewScript : MonoBehaviour
 			GameObject.Destroy (button.gameObject);
 		}
 		this.buttons.Clear ();
+		selectedMaps.Clear ();
 
 
 		foreach (var btn in this.insertOrderBtns) {

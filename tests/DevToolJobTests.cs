@@ -83,7 +83,9 @@ public class DevToolJobTests
 			game.Run("click WorldsEditButton", "type EditWorldInput 1", "wait 0.1");
 			Assert.Equal(120, game.Find<Image>("EditMapList/Btn_map1/image").sprite.rect.width);
 
-			game.Run("click AddModeToggle", "wait 0.1", "click EditMapList/Btn_map41", "click ActionButton", "wait 0.1");
+			game.Run("click EditMapList/Btn_map5", "click AddModeToggle", "wait 0.1", "click ActionButton", "wait 0.1");
+			Assert.Equal(40, Listed(1).Length);
+			game.Run("click EditMapList/Btn_map41", "click ActionButton", "wait 0.1");
 			Assert.Equal("map41", Listed(1).Last());
 			Assert.Contains("\"map40\",\"map41\"]", Pack(game));
 
@@ -214,6 +216,9 @@ public class DevToolJobTests
 			game.Wait(1.1f);
 			Assert.Null(GameObject.Find("GameEndCanvas"));
 			Assert.Contains("\"map 2\"", game.Run("show FactoryMapDesc"));
+
+			game.Run("send LevelFactory createLevelNow 41", "wait 0.1", "press 645 667", "move 375 667", "release 375 667");
+			Assert.Contains("TileLabel (645, 667) \"5\"", game.Run("show tile_4_2"));
 		}
 	}
 

@@ -201,6 +201,10 @@ public class PlayerJobTests
 			Assert.DoesNotContain("EyeText (375, 667)", board);
 			Assert.Contains("[sound] sfx_gply_board_restart", game.Output);
 
+			game.Run("click MenuButton", "wait 1", "click Btn_map9", "wait 0.05", "click RestartButton", "wait 3");
+			Assert.DoesNotContain("Exception", game.Output);
+			Assert.Contains("EyeText (212, 667) \"2\"", game.Run("show GameTopDraw"));
+
 			game.Take();
 			game.Run("click MenuButton", "wait 1");
 			Assert.Null(GameObject.Find("GamePlayView"));
@@ -343,6 +347,7 @@ public class PlayerJobTests
 			Assert.Contains("ComingSoonPage(Clone) (375, 667)", page);
 			Assert.Contains("\"Coming Soon\"", page);
 			Assert.Contains("\"More Games\"", page);
+			Assert.Equal(LastScreenFlow.Other, GameManager.instance.getLastScreenFlow());
 			game.Run("click MoreGamesButton");
 			Assert.Contains("[open url] market://search?q=pub:", game.Output);
 		}

@@ -9,7 +9,7 @@ namespace UnityEngine.Advertisements {
 	}
 
 	public static class Advertisement {
-		public static bool IsReady() { return true; }
+		public static bool IsReady(string placementId) { return true; }
 
 		public static void Show(string placementId, ShowOptions showOptions) {
 			AdCallbacks.show("UnityAds", placementId, () => AdCallbacks.raise(showOptions.resultCallback, ShowResult.Finished));

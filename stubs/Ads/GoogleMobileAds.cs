@@ -15,6 +15,7 @@ namespace GoogleMobileAds.Api {
 		public InterstitialAd(string adUnitId) { }
 		public void LoadAd(AdRequest request) { loaded = true; }
 		public bool IsLoaded() { return loaded; }
+		public void Destroy() { loaded = false; }
 
 		public void Show() {
 			loaded = false;
