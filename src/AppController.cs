@@ -87,8 +87,8 @@ public class AppController : MonoBehaviour {
            case LastScreenFlow.InGame:
 			{
 					WorldType lWorldType = (WorldType)Singleton<GameManager>.instance.lastPlayedWorld;
-					int lLevelType = Singleton<GameManager>.instance.lastPlayedLevel;
-				launchAppOnGameView (lWorldType, lLevelType);
+					int lLevelNo = Singleton<GameManager>.instance.lastPlayedLevel;
+				launchAppOnGameView (lWorldType, lLevelNo);
 			}
 			break;
 		case LastScreenFlow.WorldMenu:
@@ -96,16 +96,16 @@ public class AppController : MonoBehaviour {
 					WorldType lWorldType = (WorldType)Singleton<GameManager>.instance.lastPlayedWorld;
 
 				if (Singleton<GameManager>.instance.isWorldCompleted(lWorldType)) {
-					bool isNotCompletedFound = true;
-						// Despite its name, isNotCompletedFound becomes false when any world is
-						// still unfinished, and then the menu jumps to the newest unlocked world.
+					bool allWorldsCompleted = true;
+						// When any world is still unfinished, the menu jumps to the newest unlocked
+						// world.
 						for (WorldType aWorldType = WorldType.World1; aWorldType < WorldType.WorldMax; aWorldType++) {
 							if (Singleton<GameManager> .instance.isWorldCompleted(aWorldType) == false) {
-								isNotCompletedFound = false;
+								allWorldsCompleted = false;
 							}
 						}
 
-					if (isNotCompletedFound == false) {
+					if (allWorldsCompleted == false) {
 						lWorldType = getLatestWorldType ();
 					}
 				} else {

@@ -551,15 +551,15 @@ public class CrossTileOverlay : MonoBehaviour
                 if (checkSnake.tiles.Contains(prevTile))
                         {
 
-                            int snakeToPrevIndex = checkSnake.tiles.IndexOf(prevTile);
+                            int neighbourIndex = checkSnake.tiles.IndexOf(prevTile);
 
                             // Both path neighbours of prevTile in snake2 are checked, so the link
                             // holds whichever way snake2 runs through the pair of tiles.
-                            if (snakeToPrevIndex > 0)
+                            if (neighbourIndex > 0)
                             {
 
-                                int snakeBeforePrevIndex = snakeToPrevIndex - 1;
-                                if (checkSnake.tiles[snakeBeforePrevIndex] == theTile)
+                                int beforeNeighbourIndex = neighbourIndex - 1;
+                                if (checkSnake.tiles[beforeNeighbourIndex] == theTile)
                                 {
                              
                                     Debug.Log("connected1");
@@ -567,10 +567,10 @@ public class CrossTileOverlay : MonoBehaviour
                                 }
 
                             }
-                            if (snakeToPrevIndex < checkSnake.tiles.Count - 1)
+                            if (neighbourIndex < checkSnake.tiles.Count - 1)
                             {
-                                int snakeBeforeHeadIndex2 = snakeToPrevIndex + 1;
-                                if (checkSnake.tiles[snakeBeforeHeadIndex2] == theTile)
+                                int afterNeighbourIndex = neighbourIndex + 1;
+                                if (checkSnake.tiles[afterNeighbourIndex] == theTile)
                                 {
                                     Debug.Log("connected2");
                                     snakeConnects[0] = Vector2.right;
@@ -589,20 +589,20 @@ public class CrossTileOverlay : MonoBehaviour
                        GameSnake checkSnake = snake2;
                     if (checkSnake.tiles.Contains(prevTile))
                     {
-                        int snakeHeadIndex = checkSnake.tiles.IndexOf(prevTile);
-                        if (snakeHeadIndex > 0)
+                        int neighbourIndex = checkSnake.tiles.IndexOf(prevTile);
+                        if (neighbourIndex > 0)
                         {
-                            int snakeBeforeHeadIndex = snakeHeadIndex - 1;
-                            if (checkSnake.tiles[snakeBeforeHeadIndex] == theTile)
+                            int beforeNeighbourIndex = neighbourIndex - 1;
+                            if (checkSnake.tiles[beforeNeighbourIndex] == theTile)
                             {
                                 Debug.Log("connected3");
                                 snakeConnects[1] = Vector2.down;
                             }
                         }
-                        if (snakeHeadIndex < checkSnake.tiles.Count - 1)
+                        if (neighbourIndex < checkSnake.tiles.Count - 1)
                         {
-                            int snakeBeforeHeadIndex2 = snakeHeadIndex + 1;
-                            if (checkSnake.tiles[snakeBeforeHeadIndex2] == theTile)
+                            int afterNeighbourIndex = neighbourIndex + 1;
+                            if (checkSnake.tiles[afterNeighbourIndex] == theTile)
                             {
                                 Debug.Log("connected4");
                                 snakeConnects[1] = Vector2.down;
@@ -618,20 +618,20 @@ public class CrossTileOverlay : MonoBehaviour
                       GameSnake checkSnake = snake2;
                     if (checkSnake.tiles.Contains(nextTile))
                     {
-                        int snakeHeadIndex = checkSnake.tiles.IndexOf(nextTile);
-                        if (snakeHeadIndex > 0)
+                        int neighbourIndex = checkSnake.tiles.IndexOf(nextTile);
+                        if (neighbourIndex > 0)
                         {
-                            int snakeBeforeHeadIndex = snakeHeadIndex - 1;
-                            if (checkSnake.tiles[snakeBeforeHeadIndex] == theTile)
+                            int beforeNeighbourIndex = neighbourIndex - 1;
+                            if (checkSnake.tiles[beforeNeighbourIndex] == theTile)
                             {
                                 Debug.Log("connected5");
                                 snakeConnects[0] = Vector2.right;
                             }
                         }
-                        if (snakeHeadIndex < checkSnake.tiles.Count - 1)
+                        if (neighbourIndex < checkSnake.tiles.Count - 1)
                         {
-                            int snakeBeforeHeadIndex2 = snakeHeadIndex + 1;
-                            if (checkSnake.tiles[snakeBeforeHeadIndex2] == theTile)
+                            int afterNeighbourIndex = neighbourIndex + 1;
+                            if (checkSnake.tiles[afterNeighbourIndex] == theTile)
                             {
                                 Debug.Log("connected6");
                                 snakeConnects[0] = Vector2.right;
@@ -648,20 +648,20 @@ public class CrossTileOverlay : MonoBehaviour
                         GameSnake checkSnake = snake2;
                     if (checkSnake.tiles.Contains(nextTile))
                     {
-                        int snakeHeadIndex = checkSnake.tiles.IndexOf(nextTile);
-                        if (snakeHeadIndex > 0)
+                        int neighbourIndex = checkSnake.tiles.IndexOf(nextTile);
+                        if (neighbourIndex > 0)
                         {
-                            int snakeBeforeHeadIndex = snakeHeadIndex - 1;
-                            if (checkSnake.tiles[snakeBeforeHeadIndex] == theTile)
+                            int beforeNeighbourIndex = neighbourIndex - 1;
+                            if (checkSnake.tiles[beforeNeighbourIndex] == theTile)
                             {
                                 Debug.Log("connected7");
                                 snakeConnects[1] = Vector2.down;
                             }
                         }
-                        if (snakeHeadIndex < checkSnake.tiles.Count - 1)
+                        if (neighbourIndex < checkSnake.tiles.Count - 1)
                         {
-                            int snakeBeforeHeadIndex2 = snakeHeadIndex + 1;
-                            if (checkSnake.tiles[snakeBeforeHeadIndex2] == theTile)
+                            int afterNeighbourIndex = neighbourIndex + 1;
+                            if (checkSnake.tiles[afterNeighbourIndex] == theTile)
                             {
                                 Debug.Log("connected8");
                                 snakeConnects[1] = Vector2.down;

@@ -95,17 +95,17 @@ public class DataCheckerPopScript : MonoBehaviour {
 					if (xLen > tMaxTileCountX) tMaxTileCountX = xLen;
 					for (int x = 0 ; x < xLen ; x++) {
 						string tDataStr = tJArr_x [x].Value;
-						// The cell string is split on '#' into up to five fields: snake x, snake
-						// y, tile value, in-mechanism and out-mechanism. Any extra fields are
+						// The cell string is split on '#' into up to five fields: snake ID, snake
+						// length, step No., in-mechanism and out-mechanism. Any extra fields are
 						// ignored.
 						string[] tUnitStrArr = tDataStr.Split ("#" [0]);
 
-						string[] tSnakeXArr = null;
-						string[] tSnakeYArr = null;
-						string[] tDataTileValArr = null;
-						string tSnakeXStr = string.Empty;
-						string tSnakeYStr = string.Empty;
-						string tDataTileValStr = string.Empty;
+						string[] tSnakeIDArr = null;
+						string[] tSnakeLengthArr = null;
+						string[] tStepNoArr = null;
+						string tSnakeIDStr = string.Empty;
+						string tSnakeLengthStr = string.Empty;
+						string tStepNoStr = string.Empty;
 						string tDataInMech = string.Empty;
 						string tDataOutMech = string.Empty;
 						TileContentType tTileContType = TileContentType.Empty;
@@ -113,16 +113,16 @@ public class DataCheckerPopScript : MonoBehaviour {
 						for (int i = 0 ; i < tUnitStrArr.Length ; i++) {
 							switch (i) {
 							case 0:
-								tSnakeXArr = tUnitStrArr [i].Split ("," [0]);
-								tSnakeXStr = tUnitStrArr[i];
+								tSnakeIDArr = tUnitStrArr [i].Split ("," [0]);
+								tSnakeIDStr = tUnitStrArr[i];
 								break;
 							case 1:
-								tSnakeYArr = tUnitStrArr [i].Split ("," [0]);
-								tSnakeYStr = tUnitStrArr[i];
+								tSnakeLengthArr = tUnitStrArr [i].Split ("," [0]);
+								tSnakeLengthStr = tUnitStrArr[i];
 								break;
 							case 2:
-								tDataTileValArr = tUnitStrArr [i].Split ("," [0]);
-								tDataTileValStr = tUnitStrArr [i];
+								tStepNoArr = tUnitStrArr [i].Split ("," [0]);
+								tStepNoStr = tUnitStrArr [i];
 								break;
 							case 3:
 								tDataInMech = tUnitStrArr [i];
@@ -166,22 +166,22 @@ public class DataCheckerPopScript : MonoBehaviour {
 						// A Cross tile holds comma-separated lists, and only the first entry of
 						// each list is used here.
 						if (tDataInMech == "Cross") {
-							tSnakeXStr = tSnakeXArr [0];
-							tSnakeYStr = tSnakeYArr [0];
-							tDataTileValStr = tDataTileValArr [0];
+							tSnakeIDStr = tSnakeIDArr [0];
+							tSnakeLengthStr = tSnakeLengthArr [0];
+							tStepNoStr = tStepNoArr [0];
 						}
 
-						// A cell with no snake x and no mechanism is marked unavailable. A cell
+						// A cell with no snake ID and no mechanism is marked unavailable. A cell
 						// with a mechanism stays available even without a snake.
-						if (tSnakeXStr == null || tSnakeXStr == string.Empty) {
+						if (tSnakeIDStr == null || tSnakeIDStr == string.Empty) {
 							if (tDataInMech.Length == 0) {
 								tGameTileScript.SetAvaliable (false);
 							}
 						}
 								
-						// A tile value of "0" marks the cell where a snake starts, so exactly one
+						// A step No. of "0" marks the cell where a snake starts, so exactly one
 						// snake is created per such cell.
-						if (tSnakeXStr != string.Empty && tDataTileValStr == "0") {
+						if (tSnakeIDStr != string.Empty && tStepNoStr == "0") {
 							GameObject newSnakeObj1 = (GameObject)GameObject.Instantiate (Resources.Load ("Prefabs_GameObject/GameSnake"));
 							newSnakeObj1.GetComponent<RectTransform> ().SetParent (boardHolder, false);
 
@@ -190,15 +190,15 @@ public class DataCheckerPopScript : MonoBehaviour {
 							GameSnake tGameSnake = newSnakeObj1.GetComponent<GameSnake> ();
 							tGameSnake.canvasObject = boardHolder.gameObject;
 							tGameSnake.refWorld = curWorldType;
-							tGameSnake.createSnake (tGameTileScript, tSnakeXStr, tSnakeYStr, tTilePos, effectScaleRatio);
+							tGameSnake.createSnake (tGameTileScript, tSnakeIDStr, tSnakeLengthStr, tTilePos, effectScaleRatio);
 						}
 
 						// different mechanism
 						switch (tDataInMech) {
 							case "Anchor":
-								// The anchor label is snake y minus tile value. Both fields must
+								// The anchor label is snake length minus step No. Both fields must
 								// parse as integers or int.Parse throws and the level check stops.
-								int tAnswerValueForAnchor = int.Parse (tSnakeYStr) - int.Parse (tDataTileValStr);
+								int tAnswerValueForAnchor = int.Parse (tSnakeLengthStr) - int.Parse (tStepNoStr);
 
 								tGameTileScript.tileContentType = TileContentType.Anchor;
 								tGameTileScript.anchorValue = tAnswerValueForAnchor;

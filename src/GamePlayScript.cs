@@ -121,8 +121,8 @@ public class GamePlayScript : MonoBehaviour
                     
                     float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
                     
-                    float orgScaleFactor = deltaMagnitudeDiff * Singleton<GameManager>.instance.devScaleFactor;
-                    float targetScale = boardHolder.transform.localScale.x - orgScaleFactor;
+                    float scaleDelta = deltaMagnitudeDiff * Singleton<GameManager>.instance.devScaleFactor;
+                    float targetScale = boardHolder.transform.localScale.x - scaleDelta;
                     targetScale = Mathf.Clamp(targetScale, 0.1f, 3f);
                     
                     boardHolder.transform.localScale = Vector3.one * targetScale;
@@ -1101,10 +1101,10 @@ public class GamePlayScript : MonoBehaviour
                             
                             snakes.Add(gameSnakeObj.GetComponent<GameSnake>());
                             
-                            GameSnake gsg = gameSnakeObj.GetComponent<GameSnake>();
-                            gsg.canvasObject = this.canvasObject;
-                            gsg.refWorld = currentWorld;
-                            gsg.createSnake(tc,snakeString,snakeLengthString,startPos,boardGridScaleFactor);
+                            GameSnake gameSnake = gameSnakeObj.GetComponent<GameSnake>();
+                            gameSnake.canvasObject = this.canvasObject;
+                            gameSnake.refWorld = currentWorld;
+                            gameSnake.createSnake(tc,snakeString,snakeLengthString,startPos,boardGridScaleFactor);
                             
                         } 
                         
@@ -1191,41 +1191,41 @@ public class GamePlayScript : MonoBehaviour
                 return tileList2[0].ansSnakeLength1.CompareTo(tileList1[0].ansSnakeLength1); 
             } );
             answerSnakesTiles.Sort( delegate(List<GameTile> tileList1, List<GameTile> tileList2) { 
-                bool sortTile1 = false;
-                bool sortTile2 = false;
+                bool hasKey1 = false;
+                bool hasKey2 = false;
                 
                 foreach(GameTile ansTile in tileList1) {
                     if(ansTile.ansInMech == "Key") {
-                        sortTile1 = true;
+                        hasKey1 = true;
                     }
                 }
                 
                 foreach(GameTile ansTile in tileList2) {
                     if(ansTile.ansInMech == "Key") {
-                        sortTile2 = true;
+                        hasKey2 = true;
                     }
                 }
                 
-                return sortTile1.CompareTo(sortTile2); 
+                return hasKey1.CompareTo(hasKey2); 
             } );
             
             answerSnakesTiles.Sort( delegate(List<GameTile> tileList1, List<GameTile> tileList2) { 
-                bool sortTile1 = false;
-                bool sortTile2 = false;
+                bool hasLock1 = false;
+                bool hasLock2 = false;
                 
                 foreach(GameTile ansTile in tileList1) {
                     if(ansTile.ansInMech == "Lock") {
-                        sortTile1 = true;
+                        hasLock1 = true;
                     }
                 }
                 
                 foreach(GameTile ansTile in tileList2) {
                     if(ansTile.ansInMech == "Lock") {
-                        sortTile2 = true;
+                        hasLock2 = true;
                     }
                 }
                 
-                return sortTile1.CompareTo(sortTile2); 
+                return hasLock1.CompareTo(hasLock2); 
             } );
 
         //Sorting
@@ -1253,12 +1253,12 @@ public class GamePlayScript : MonoBehaviour
             }
         }
 
-        bool isAnimateSlide = false;
+        bool isAnimateFade = false;
         // A level that already used hints is rebuilt with the fade animation, and the fade replays
         // those hints through quickMovedSnake.
         int saveUsedHintCounter = Singleton<GameManager>.instance.getLevelUsedHintsCounter(currentWorld, currentLevel);
         if(saveUsedHintCounter > 0) {
-            isAnimateSlide = true;
+            isAnimateFade = true;
         }
 
         Debug.Log("isAnimateSlide:" +  animationKey);
@@ -1267,7 +1267,7 @@ public class GamePlayScript : MonoBehaviour
         if(animationKey.Length > 0) {
             this.gameObject.GetComponent<Animator>().Play(animationKey);
             float fadeTime = this.gameObject.GetComponent<Animator>().getAnimationLength(animationKey);
-            if(isAnimateSlide) {
+            if(isAnimateFade) {
                 animateBoardFadeCreate(fadeTime * 1.0f);
             } else {
                 animateBoardPopCreate(fadeTime * 0.8f);
@@ -1275,7 +1275,7 @@ public class GamePlayScript : MonoBehaviour
             
         } else {
 
-            if(isAnimateSlide) {
+            if(isAnimateFade) {
                 animateBoardFadeCreate(0.0f);
             } else {
                 animateBoardPopCreate(0.0f);
@@ -1349,12 +1349,12 @@ public class GamePlayScript : MonoBehaviour
             
             // The board only takes menu input and starts the tutorial after the 0.5 s pop has
             // finished.
-            int gudItUPDelayFunc = LeanTween.delayedCall(0.5f, () => {
+            int boardReadyDelayFuncID = LeanTween.delayedCall(0.5f, () => {
                 isRestarting = false;
                 isBoardReady = true;
                 startTutorial();
             }).id;
-            ltDescrIDStacks.Add(gudItUPDelayFunc);
+            ltDescrIDStacks.Add(boardReadyDelayFuncID);
         }).id;
         ltDescrIDStacks.Add(delayFuncID);
     }
@@ -1384,7 +1384,7 @@ public class GamePlayScript : MonoBehaviour
                 bgColor.a = 0;
                 restartLoadCoverImage.color = bgColor;
 
-                int gudItUPDelayFunc = LeanTween.delayedCall(0.05f, () => {
+                int boardReadyDelayFuncID = LeanTween.delayedCall(0.05f, () => {
                     isRestarting = false;
                     isBoardReady = true;
                     startTutorial();
@@ -1397,7 +1397,7 @@ public class GamePlayScript : MonoBehaviour
                         gameHUD.checkShowFreeHintsButton();
                     }
                 }).id;
-                ltDescrIDStacks.Add(gudItUPDelayFunc);
+                ltDescrIDStacks.Add(boardReadyDelayFuncID);
             }).id;
             ltDescrIDStacks.Add(animDelayFuncID);
         }).id;

@@ -57,7 +57,7 @@ public class GameTile : MonoBehaviour {
     /// LeanTween id of the running step-on or step-off scale tween, or -1 when none has started, so
     /// a new one can cancel it first.
     /// </summary>
-    int steppedAniStack = -1;
+    int steppedAniID = -1;
 
     public Sprite arrowSpt;
     public Sprite keySpt;
@@ -247,10 +247,10 @@ public class GameTile : MonoBehaviour {
       return;
     }
 
-    if (steppedAniStack != -1) {
+    if (steppedAniID != -1) {
       // Cancelling with callOnComplete true snaps the previous tween to its end scale before the
       // new one starts from there.
-      LeanTween.cancel(steppedAniStack, true);      
+      LeanTween.cancel(steppedAniID, true);      
     }
 
     LTDescr ltd = LeanTween.value(gameObject, 1f, 0f, aniDur).
@@ -260,7 +260,7 @@ public class GameTile : MonoBehaviour {
                       tileImage.transform.localScale = Vector3.one * 0.8f;
                   });
 
-    steppedAniStack = ltd.id;
+    steppedAniID = ltd.id;
   }
 
   /// <summary>
@@ -271,8 +271,8 @@ public class GameTile : MonoBehaviour {
       return;
     }
 
-    if (steppedAniStack != -1) {
-      LeanTween.cancel(steppedAniStack, true);      
+    if (steppedAniID != -1) {
+      LeanTween.cancel(steppedAniID, true);      
     }
 
     LTDescr ltd = LeanTween.value(gameObject, 0f, 1f, aniDur).
@@ -282,7 +282,7 @@ public class GameTile : MonoBehaviour {
                       tileImage.transform.localScale = Vector3.one * (1f);
                   });
 
-    steppedAniStack = ltd.id;
+    steppedAniID = ltd.id;
   }
 
   public void assignSnake(GameSnake snake) {
@@ -452,22 +452,22 @@ public class GameTile : MonoBehaviour {
   /// </summary>
   public void hintAnswerInit() {
     string[] tParseArr = dataStr.Split('#');
-    string[] snakesStr = null;
-    string[] snakeStepStr = null;
-    string[] snakeDirs = null;
+    string[] snakeIDs = null;
+    string[] snakeLengths = null;
+    string[] snakeSteps = null;
     
     string tMechStr = string.Empty;
 
     for (int i = 0; i < tParseArr.Length; i++) {
       switch (i) {
         case 0:
-          snakesStr = tParseArr[i].Split(',');          
+          snakeIDs = tParseArr[i].Split(',');          
           break;
         case 1:
-          snakeStepStr = tParseArr[i].Split(',');
+          snakeLengths = tParseArr[i].Split(',');
           break;
         case 2:
-          snakeDirs = tParseArr[i].Split(',');
+          snakeSteps = tParseArr[i].Split(',');
           break;
         case 3:
           tMechStr = tParseArr[i];
@@ -479,21 +479,21 @@ public class GameTile : MonoBehaviour {
     
     ansInMech = tMechStr;
     
-    // If dataStr has no "#", snakeStepStr and snakeDirs stay null and the Parse calls throw; more
+    // If dataStr has no "#", snakeLengths and snakeSteps stay null and the Parse calls throw; more
     // than two ids sets nothing.
-    if (snakesStr.Length == 2) {
-      ansSnakeID1 = snakesStr[0];
-      ansSnakeLength1 = int.Parse(snakeStepStr[0]);
-      ansSnakeStep1 = int.Parse(snakeDirs[0]);
+    if (snakeIDs.Length == 2) {
+      ansSnakeID1 = snakeIDs[0];
+      ansSnakeLength1 = int.Parse(snakeLengths[0]);
+      ansSnakeStep1 = int.Parse(snakeSteps[0]);
 
-      ansSnakeID2 = snakesStr[1];
-      ansSnakeLength2 = int.Parse(snakeStepStr[1]);
-      ansSnakeStep2 = int.Parse(snakeDirs[1]);
+      ansSnakeID2 = snakeIDs[1];
+      ansSnakeLength2 = int.Parse(snakeLengths[1]);
+      ansSnakeStep2 = int.Parse(snakeSteps[1]);
     }
-    else if (snakesStr.Length == 1) {
-      ansSnakeID1 = snakesStr[0];
-      ansSnakeLength1 = int.Parse(snakeStepStr[0]);
-      ansSnakeStep1 = int.Parse(snakeDirs[0]);
+    else if (snakeIDs.Length == 1) {
+      ansSnakeID1 = snakeIDs[0];
+      ansSnakeLength1 = int.Parse(snakeLengths[0]);
+      ansSnakeStep1 = int.Parse(snakeSteps[0]);
     }
     else {
     }

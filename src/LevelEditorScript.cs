@@ -99,7 +99,7 @@ public class LevelEditorScript : MonoBehaviour {
 			boardTiles = new List<List<Tile>>();
 			snakes = new List<Snake>();
 
-			int totalRow = 0;
+			int longestSide = 0;
 			//recreate the snakes
 			for(int i = 0 ; i < 6 ; i ++){
 				GameObject newSnakeObject  = (GameObject)Instantiate(Resources.Load("Prefabs_GameObject/Snake"));
@@ -141,8 +141,8 @@ public class LevelEditorScript : MonoBehaviour {
 			canTouch = true;
 			if(jsonData != null){
 				int newRow = jsonData.Count;
-				if(newRow > totalRow){
-					totalRow = newRow;
+				if(newRow > longestSide){
+					longestSide = newRow;
 				}
 				row = newRow;
 				for(int j = 0 ; j < newRow ; j++){
@@ -150,8 +150,8 @@ public class LevelEditorScript : MonoBehaviour {
 					JSONArray colArray = jsonData[j].AsArray;
 					if(colArray != null){
 						int newCol = colArray.Count;
-						if(newCol > totalRow){
-							totalRow = newCol;
+						if(newCol > longestSide){
+							longestSide = newCol;
 						}
 						col = newCol;
 
@@ -159,11 +159,11 @@ public class LevelEditorScript : MonoBehaviour {
 							string dataString = colArray[k].Value;
 
 							float totalLength = Camera.main.orthographicSize * 2.0f * Camera.main.aspect * 0.9f;
-							// totalRow is the largest row or column count seen so far, so tiles
+							// longestSide is the largest row or column count seen so far, so tiles
 							// are sized to fit the longer side. For example, orthographicSize 5
 							// and aspect 0.5625 give totalLength 5 * 2 * 0.5625 * 0.9 = 5.0625,
 							// and 5 columns give eachLength 1.0125.
-							float eachLength = totalLength/totalRow;
+							float eachLength = totalLength/longestSide;
 							
 							GameObject newTileObject = (GameObject)Instantiate(Resources.Load("Prefabs_GameObject/Tile"));
 							
@@ -354,7 +354,7 @@ public class LevelEditorScript : MonoBehaviour {
 		boardTiles = new List<List<Tile>>();
 		snakes = new List<Snake>();
 
-		int totalRow = 0;
+		int longestSide = 0;
 		//reset the snakes
 		for(int i = 0 ; i < 6 ; i ++){
 			GameObject newSnakeObject  = (GameObject)Instantiate(Resources.Load("Prefabs_GameObject/Snake"));
@@ -374,9 +374,9 @@ public class LevelEditorScript : MonoBehaviour {
 		}
 		// The longer side decides the tile size so the whole board fits within the screen width.
 		if(row > col){
-			totalRow = row;
+			longestSide = row;
 		}else{
-			totalRow = col;
+			longestSide = col;
 		}
 		canTouch = true;
 
@@ -386,7 +386,7 @@ public class LevelEditorScript : MonoBehaviour {
 				
 				
 				float totalLength = Camera.main.orthographicSize * 2.0f * Camera.main.aspect * 0.9f;
-				float eachLength = totalLength/totalRow;
+				float eachLength = totalLength/longestSide;
 				
 				GameObject newTileObject = (GameObject)Instantiate(Resources.Load("Prefabs_GameObject/Tile"));
 				

@@ -77,7 +77,7 @@ public class LevelFactory : MonoBehaviour
 		if (isClickOnSnakeHead (currentSnake, currentTile)) { //snake-head clicked
 			//update tile color (snake head)
 			currentTile.changeTileColor (currentSnake.color);
-		} else if (isClickOnSnakeBody (currentSnake, currentTile)) { //snake-tail clicked
+		} else if (isClickOnSnakeBody (currentSnake, currentTile)) { //snake-body clicked
 			//remove all tiles after touched tile (break the snake)
 			currentSnake.snakeBreakAtTile (currentTile);
 		} else {
@@ -101,7 +101,7 @@ public class LevelFactory : MonoBehaviour
 			return;
 		}
 
-		if (isClickOnSnakeBody (currentSnake, currentTile)) { //snake-tail clicked
+		if (isClickOnSnakeBody (currentSnake, currentTile)) { //snake-body clicked
 			// Moving back over a portal tile does not break the snake, because both portal tiles
 			// are added at once and the exit would otherwise cut it straight away.
 			if (currentTile.tileEdgeType != TileEdgeType.Portal) {
@@ -192,17 +192,17 @@ public class LevelFactory : MonoBehaviour
 	}
 
 	bool isClickOnSnakeBody(Snake snake, Tile tile) {
-		bool snakeTailClicked = false;
+		bool snakeBodyClicked = false;
 		if (tile != null && snake != null) {
 			foreach (var t in snake.tiles) {
 				// Crossing tiles never count as body, so dragging over them never breaks either
 				// snake.
 				if (t == tile && tile.tileContentType != TileContentType.TileCross) {
-					snakeTailClicked = true;
+					snakeBodyClicked = true;
 				}
 			}
 		}
-		return snakeTailClicked;
+		return snakeBodyClicked;
 	}
 
 	bool isSnakeValidMove(Snake snake, Tile tile) {

@@ -83,15 +83,15 @@ public class MainMenu : MonoBehaviour {
 
 		for (int i = 0; i < totalLevelNo; i++) {
 			
-			string prefabName = mapList [i];
+			string mapName = mapList [i];
 			GameObject lvBtn = (GameObject)Instantiate (Resources.Load ("Prefabs_Menu/LevelButton"));
-			RectTransform mbtnSize = lvBtn.GetComponent<RectTransform> ();
+			RectTransform btnRect = lvBtn.GetComponent<RectTransform> ();
 
-			var tb = mbtnSize.Find ("Text").GetComponent<Text> ();
-			tb.text = prefabName.removeString ("map");
-			lvBtn.name = "Btn_" + prefabName;
+			var tb = btnRect.Find ("Text").GetComponent<Text> ();
+			tb.text = mapName.removeString ("map");
+			lvBtn.name = "Btn_" + mapName;
 
-			mbtnSize.sizeDelta = new Vector2 (height + gap, height);
+			btnRect.sizeDelta = new Vector2 (height + gap, height);
 
 			float dx = 0;
 			switch (i % levelNoPerRow) {
@@ -112,16 +112,16 @@ public class MainMenu : MonoBehaviour {
 			// Row index is i/3 from integer division; the first row's centre sits half a row below
 			// the top of the content, e.g. i=4 lands one actualHeight lower than i=0.
 			float dy = conentHeight / 2 - actualHeight / 2 - Mathf.Floor (i / levelNoPerRow) * actualHeight;
-			mbtnSize.position = new Vector3 (dx, dy, 0);
+			btnRect.position = new Vector3 (dx, dy, 0);
 			// worldPositionStays is false so the position set above is kept as local to the scroll
 			// content.
-			mbtnSize.SetParent (this.scrollContentObject.transform, false);
+			btnRect.SetParent (this.scrollContentObject.transform, false);
 
 
 			Toggle button = lvBtn.GetComponent<Toggle> ();
 			// Captured per iteration so each listener opens its own level, not the loop's last
 			// one.
-			int tLevel = int.Parse (prefabName.removeString ("map"));
+			int tLevel = int.Parse (mapName.removeString ("map"));
 			button.onValueChanged.AddListener (delegate(bool value) {
 				this.levelButtonClicked (button, value, tLevel);
 			});

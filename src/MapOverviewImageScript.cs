@@ -56,17 +56,17 @@ public class MapOverviewImageScript : MonoBehaviour
 	/// Reads the cached PNG from persistentDataPath/MapImage; if no file exists, the image keeps no
 	/// sprite.
 	/// </summary>
-	IEnumerator GetCacheSprite (string url)
+	IEnumerator GetCacheSprite (string fileName)
 	{
 		float requestTime = Time.time;
 
 
-		if (string.IsNullOrEmpty (url)) {
+		if (string.IsNullOrEmpty (fileName)) {
 
 			yield return null;
 		}
 
-		string path = Path.Combine (Application.persistentDataPath + "/MapImage", url);
+		string path = Path.Combine (Application.persistentDataPath + "/MapImage", fileName);
 
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Page order is an optional dev page, then settings, shop, worlds 1 to 10, and a coming-soon page.
-/// dummyPageNo is the index of the world 1 page.
 /// </summary>
 public class MenuContentScript : MonoBehaviour {
     private bool isDevMode = false;
@@ -23,7 +22,7 @@ public class MenuContentScript : MonoBehaviour {
     /// updating the last screen flow.
     /// </summary>
     private int currentPage = -1;
-    private int dummyPageNo = 2;
+    private int firstWorldPageNo = 2;
 	
 	void Awake () {
         // Requires a GameObject named "AppController" to exist when Awake runs.
@@ -31,7 +30,7 @@ public class MenuContentScript : MonoBehaviour {
 
         if (isDevMode) {
             // The dev page adds one page before settings.
-            dummyPageNo = 3;
+            firstWorldPageNo = 3;
         }
         setupAllPages ();
     }
@@ -51,9 +50,9 @@ public class MenuContentScript : MonoBehaviour {
             }
             currentPage = pageNo;
 
-            // With dummyPageNo 2, page 2 gives index 0, which is world 1. Settings on page 0 gives
+            // With firstWorldPageNo 2, page 2 gives index 0, which is world 1. Settings on page 0 gives
             // -2, and the coming-soon page after the last world gives worldPages.Count.
-            int worldPageIndex = currentPage - dummyPageNo;
+            int worldPageIndex = currentPage - firstWorldPageNo;
             if (needUpdateMenuWorld) {
                 if (worldPageIndex >= 0 && worldPageIndex < worldPages.Count) {
                     Debug.Log ("Menu worldPageIndex update");
@@ -185,9 +184,9 @@ public class MenuContentScript : MonoBehaviour {
     public void backToMenuUpdate(){
         // Refreshes only worlds within one of the last played world, so world 5 refreshes worlds
         // 4, 5 and 6.
-        int scrollToPage = GameManager.instance.lastPlayedWorld;
+        int lastPlayedWorld = GameManager.instance.lastPlayedWorld;
         foreach (WorldMenuScript worldPage in worldPages) {
-            float diff = Mathf.Abs (worldPage.currentWorldNo - scrollToPage);
+            float diff = Mathf.Abs (worldPage.currentWorldNo - lastPlayedWorld);
             if (diff < 2) {
                 worldPage.updateViews ();
             }
@@ -209,8 +208,7 @@ public class MenuContentScript : MonoBehaviour {
     }
 
     public void tapToStartClicked(){
-        // dummyPageNo is the page of world 1.
-        scrollToPage (dummyPageNo);
+        scrollToPage (firstWorldPageNo);
     }
 
     public void resetAllProgress(){
@@ -229,10 +227,10 @@ public class MenuContentScript : MonoBehaviour {
     }
 
     public void setToWorld(WorldType worldType){
-        int pageNo = (int)worldType;
+        int worldNo = (int)worldType;
         // Treats (int)worldType as a 1-based world number, like worldIndex in Update. A value of 3
-        // with dummyPageNo 2 gives page 4.
-        int pagePosition = pageNo + dummyPageNo - 1;
+        // with firstWorldPageNo 2 gives page 4.
+        int pagePosition = worldNo + firstWorldPageNo - 1;
         if (currentPage != pagePosition) {
             scrollRect.scrollToPage (pagePosition, false);
         }

@@ -40,8 +40,8 @@ public class SnakeBodyPart : MonoBehaviour {
     
     Vector2 toTileSize = toTile.getTileBackgroundSize();
 
-    float wDiff = toTileSize.x;
-    float hDiff = toTileSize.y;
+    float tileWidth = toTileSize.x;
+    float tileHeight = toTileSize.y;
 
 
     // Remembered so animateBackward can shrink the segment back to one tile.
@@ -57,37 +57,37 @@ public class SnakeBodyPart : MonoBehaviour {
     if (direction == Vector2.right) {
       rectTransform.pivot = new Vector2(0f, 0.5f);
       rectTransform.anchoredPosition = 
-        new Vector2(fromTilePosi.x - wDiff/2, fromTilePosi.y);
+        new Vector2(fromTilePosi.x - tileWidth/2, fromTilePosi.y);
     }
     else if (direction == Vector2.left) {
       rectTransform.pivot = new Vector2(1f, 0.5f);            
       rectTransform.anchoredPosition = 
-        new Vector2(fromTilePosi.x + wDiff/2, fromTilePosi.y);
+        new Vector2(fromTilePosi.x + tileWidth/2, fromTilePosi.y);
     }
     else if (direction == Vector2.up) {
       rectTransform.pivot = new Vector2(0.5f, 0f);
       rectTransform.anchoredPosition = 
-        new Vector2(fromTilePosi.x, fromTilePosi.y - hDiff/2);
+        new Vector2(fromTilePosi.x, fromTilePosi.y - tileHeight/2);
     }
     else if (direction == Vector2.down) {
       rectTransform.pivot = new Vector2(0.5f, 1f);
       rectTransform.anchoredPosition = 
-        new Vector2(fromTilePosi.x, fromTilePosi.y + hDiff/2);
+        new Vector2(fromTilePosi.x, fromTilePosi.y + tileHeight/2);
     }
 
     
-    Vector2 orgSize = new Vector2(wDiff, hDiff);
+    Vector2 orgSize = new Vector2(tileWidth, tileHeight);
     
     Vector2 newSize = Vector2.zero;
     if (direction == Vector2.left || direction == Vector2.right) {
       
       // Grows by the centre distance, e.g. 100-wide tiles 100 apart go from 100 to 200, covering
       // both tiles.
-      newSize = new Vector2(wDiff + tileDis, hDiff);
+      newSize = new Vector2(tileWidth + tileDis, tileHeight);
     }
     else if (direction == Vector2.up || direction == Vector2.down){
       
-      newSize = new Vector2(wDiff, hDiff + tileDis);
+      newSize = new Vector2(tileWidth, tileHeight + tileDis);
     }
 
     LTDescr ltd = null;

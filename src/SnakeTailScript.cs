@@ -32,13 +32,13 @@ public class SnakeTailScript : MonoBehaviour {
 	public void initSize(Vector2 tileSize){
 		float hideCellSizeRatio = 0.33f;
 		// Hidden size is a third of a tile. A 60x60 tile gives about 23.1 x 19.8.
-		Vector2 hideTaleSize = new Vector2 (tileSize.x * hideCellSizeRatio * 7.0f / 6.0f, tileSize.y * hideCellSizeRatio);
+		Vector2 hideTailSize = new Vector2 (tileSize.x * hideCellSizeRatio * 7.0f / 6.0f, tileSize.y * hideCellSizeRatio);
 
 		float showCellSizeRatio = 0.5f;
 		// Shown size is half a tile. A 60x60 tile gives 35 x 30.
 		orgSize = new Vector2 (tileSize.x * showCellSizeRatio * 7.0f / 6.0f, tileSize.y * showCellSizeRatio);
 
-		rectTransform.sizeDelta = hideTaleSize;
+		rectTransform.sizeDelta = hideTailSize;
 		isShowTail = false;
 	}
 

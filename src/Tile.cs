@@ -152,14 +152,14 @@ public class Tile : MonoBehaviour
     /// </summary>
     public void emptyTileColorAndLabel()
     {
-        GameObject tFAG = this.gameObject;
-        SpriteRenderer tSR = tFAG.GetComponent<SpriteRenderer>();
+        GameObject tTileObj = this.gameObject;
+        SpriteRenderer tSR = tTileObj.GetComponent<SpriteRenderer>();
         // Tiles carry either a SpriteRenderer or a UI Image; the same check repeats wherever a
         // color is set.
         if( tSR != null)
-            tFAG.GetComponent<SpriteRenderer>().color = this.orgColor;
+            tTileObj.GetComponent<SpriteRenderer>().color = this.orgColor;
         else
-            tFAG.GetComponent<Image>().color = this.orgColor;
+            tTileObj.GetComponent<Image>().color = this.orgColor;
 
         this.innerMechLabel.text = string.Empty;
         this.textLabel.text = this.orgText;
@@ -172,34 +172,34 @@ public class Tile : MonoBehaviour
     /// </summary>
     public void changeTileColor(Color tColor)
     {
-        GameObject tFAG = this.gameObject;
+        GameObject tTileObj = this.gameObject;
         this.orgColor = tColor;
 
         if(this.tileContentType == TileContentType.TileCross)
         {
-            SpriteRenderer tSR = tFAG.GetComponent<SpriteRenderer>();
+            SpriteRenderer tSR = tTileObj.GetComponent<SpriteRenderer>();
             if( tSR != null)
-                tFAG.GetComponent<SpriteRenderer>().color = Color.HSVToRGB(0.0f, 0.0f, 0.6f);
+                tTileObj.GetComponent<SpriteRenderer>().color = Color.HSVToRGB(0.0f, 0.0f, 0.6f);
             else
-                tFAG.GetComponent<Image>().color = Color.HSVToRGB(0.0f, 0.0f, 0.6f);
+                tTileObj.GetComponent<Image>().color = Color.HSVToRGB(0.0f, 0.0f, 0.6f);
 
         }
         else if(this.tileContentType == TileContentType.TileBox)
         {
-            SpriteRenderer tSR = tFAG.GetComponent<SpriteRenderer>();
+            SpriteRenderer tSR = tTileObj.GetComponent<SpriteRenderer>();
             if( tSR != null)
-                tFAG.GetComponent<SpriteRenderer>().color = Color.HSVToRGB(0.2f, 0.5f, 0.5f);
+                tTileObj.GetComponent<SpriteRenderer>().color = Color.HSVToRGB(0.2f, 0.5f, 0.5f);
             else
-                tFAG.GetComponent<Image>().color = Color.HSVToRGB(0.2f, 0.5f, 0.5f);
+                tTileObj.GetComponent<Image>().color = Color.HSVToRGB(0.2f, 0.5f, 0.5f);
 
         }
         else
         {
-            SpriteRenderer tSR = tFAG.GetComponent<SpriteRenderer>();
+            SpriteRenderer tSR = tTileObj.GetComponent<SpriteRenderer>();
             if( tSR != null)
-                tFAG.GetComponent<SpriteRenderer>().color = tColor;
+                tTileObj.GetComponent<SpriteRenderer>().color = tColor;
             else
-                tFAG.GetComponent<Image>().color = tColor;
+                tTileObj.GetComponent<Image>().color = tColor;
         }        
     }
 

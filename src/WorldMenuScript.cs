@@ -89,20 +89,20 @@ public class WorldMenuScript : MonoBehaviour
         {
 
             string levelKey = levelList[index];
-            int mapId = int.Parse(levelKey.removeString("map"));
+            int levelNo = int.Parse(levelKey.removeString("map"));
             // Turns the global map number back into a 1–40 level within the world. For example,
             // map80 % 40 = 0, which becomes 40.
-            mapId = mapId % 40;
-            if (mapId == 0)
+            levelNo = levelNo % 40;
+            if (levelNo == 0)
             {
-                mapId = 40;
+                levelNo = 40;
             }
 
             GameObject buttonObject = (GameObject)Instantiate(buttonLoad);
             RectTransform buttonTransform = buttonObject.GetComponent<RectTransform>();
             Text labelText = buttonTransform.Find("Text").GetComponent<Text>();
 
-            labelText.text = mapId.ToString();
+            labelText.text = levelNo.ToString();
 
             buttonObject.name = "Btn_" + levelKey;
 
@@ -124,16 +124,16 @@ public class WorldMenuScript : MonoBehaviour
 
             MenuLevelBtnScript scr = buttonObject.GetComponent<MenuLevelBtnScript>();
             scr.worldType = (WorldType)this.currentWorldNo;
-            scr.levelNo = mapId;
+            scr.levelNo = levelNo;
 
             // Progress is the world's current playable level. Lower levels are completed and
             // higher ones disabled.
             int levelProgress = GameManager.instance.getWorldLevelProgress(this.currentWorldNo);
-            if (mapId > levelProgress)
+            if (levelNo > levelProgress)
             {
                 scr.setLevelButtonState(MenuLevelBtnState.LevelDisable);
             }
-            else if (mapId == levelProgress)
+            else if (levelNo == levelProgress)
             {
                 scr.setLevelButtonState(MenuLevelBtnState.LevelActive);
             }
@@ -177,12 +177,12 @@ public class WorldMenuScript : MonoBehaviour
             int levelProgress = GameManager.instance.getWorldLevelProgress(this.currentWorldNo);
 
             MenuLevelBtnScript scr = obj.GetComponent<MenuLevelBtnScript>();
-            int mapId = scr.levelNo;
-            if (mapId > levelProgress)
+            int levelNo = scr.levelNo;
+            if (levelNo > levelProgress)
             {
                 scr.setLevelButtonState(MenuLevelBtnState.LevelDisable);
             }
-            else if (mapId == levelProgress)
+            else if (levelNo == levelProgress)
             {
                 scr.setLevelButtonState(MenuLevelBtnState.LevelActive);
                 maxLevelNo = scr.levelNo;
@@ -215,16 +215,16 @@ public class WorldMenuScript : MonoBehaviour
     {
         MenuLevelBtnScript scr = buttonObject.GetComponent<MenuLevelBtnScript>();
 
-        int mapId = scr.levelNo;
+        int levelNo = scr.levelNo;
         int levelProgress = GameManager.instance.getWorldLevelProgress(this.currentWorldNo);
         // Disabled levels ignore clicks; only the current and completed levels open the game.
-        if (mapId > levelProgress)
+        if (levelNo > levelProgress)
         {
             Debug.Log("Please play previous level first!");
         }
         else
         {
-            Debug.Log("play lv:" + mapId);
+            Debug.Log("play lv:" + levelNo);
             WorldType worldType = scr.worldType;
             int levelNoToPlay = scr.levelNo;
             this.appController.showGameView(worldType, levelNoToPlay);

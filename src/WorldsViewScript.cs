@@ -66,10 +66,10 @@ public class WorldsViewScript : MonoBehaviour
 		this.refreshWorlds ();
 	}
 
-	public void inputNewWorldNo (string newLvNo)
+	public void inputNewWorldNo (string newWorldNo)
 	{
-		if (newLvNo.Length > 0) {
-			currentWorldNo = int.Parse (newLvNo);
+		if (newWorldNo.Length > 0) {
+			currentWorldNo = int.Parse (newWorldNo);
 			this.refreshWorlds ();
 		}
 	}
@@ -109,15 +109,15 @@ public class WorldsViewScript : MonoBehaviour
 
 		for (int i = 0; i < mapNames.Count; i++) {
 
-			string prefabName = mapNames [i];
+			string mapName = mapNames [i];
 			GameObject lvBtn = (GameObject)Instantiate (Resources.Load ("Prefabs_Menu/LevelButton"));
-			RectTransform mbtnSize = lvBtn.GetComponent<RectTransform> ();
+			RectTransform btnRect = lvBtn.GetComponent<RectTransform> ();
 
-			var tb = mbtnSize.Find ("Text").GetComponent<Text> ();
-			tb.text = prefabName.removeString ("map");
-			lvBtn.name = "Btn_" + prefabName;
+			var tb = btnRect.Find ("Text").GetComponent<Text> ();
+			tb.text = mapName.removeString ("map");
+			lvBtn.name = "Btn_" + mapName;
 
-			mbtnSize.sizeDelta = new Vector2 (height + gap, height);
+			btnRect.sizeDelta = new Vector2 (height + gap, height);
 
 			float dx = 0;
 			switch (i % levelNoPerRow) {
@@ -136,13 +136,13 @@ public class WorldsViewScript : MonoBehaviour
 			}
 
 			float dy = conentHeight / 2 - actualHeight / 2 - Mathf.Floor (i / levelNoPerRow) * actualHeight;
-			mbtnSize.position = new Vector3 (dx, dy, 0);
-			mbtnSize.SetParent (this.scrollContentObject.transform, false);
+			btnRect.position = new Vector3 (dx, dy, 0);
+			btnRect.SetParent (this.scrollContentObject.transform, false);
 
 
 			Toggle button = lvBtn.GetComponent<Toggle> ();
 			// Map names must be "map" plus an integer or int.Parse throws.
-			int tLevel = int.Parse (prefabName.removeString ("map"));
+			int tLevel = int.Parse (mapName.removeString ("map"));
 			button.onValueChanged.AddListener (delegate(bool value) {
 				this.levelButtonClicked (button, value, tLevel);
 			});
