@@ -47,8 +47,7 @@ public class AdsHelper : Singleton<AdsHelper> {
 	}
 
 	public bool getIsRemoveAds() {
-		bool aIsRemovedAds  = PlayerPrefsX.GetBool(isRemovedAdsSaveKey);
-		return aIsRemovedAds;
+		return PlayerPrefsX.GetBool(isRemovedAdsSaveKey);
 	}
 
 	/// <summary>
@@ -127,8 +126,7 @@ public class AdsHelper : Singleton<AdsHelper> {
 	}
 
 	public float getAdsShowScore() {
-		float aAdsShowScore = PlayerPrefs.GetFloat (adsShowScoreSaveKey);
-		return aAdsShowScore;
+		return PlayerPrefs.GetFloat (adsShowScoreSaveKey);
 	}
 
 	/// <summary>
@@ -252,8 +250,6 @@ public class AdsHelper : Singleton<AdsHelper> {
 	/// </summary>
 	public bool hasRewardedVideoAds()
 	{
-		bool isReady = false;
-
 		int lShowType = PlayerPrefs.GetInt (kVideoAdsShowTypeSaveKey);
 
 		if (lShowType == 0) {

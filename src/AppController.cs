@@ -133,9 +133,7 @@ public class AppController : MonoBehaviour {
 	}
 
 	private WorldType getLatestWorldType() {
-		WorldType lWorldType = Singleton<GameManager>.instance.currentUnlockedWorld;
-
-		return lWorldType;
+		return Singleton<GameManager>.instance.currentUnlockedWorld;
 	}
 
 	/// <summary>
@@ -344,10 +342,6 @@ public class AppController : MonoBehaviour {
 
     #region popup stack functions
     private void popupViewObject(GameObject viewObject) {
-		if (viewPopupStack.Count > 0) {
-			int lViewControllerStackIndex = viewPopupStack.Count - 1;
-		}
-
 		viewPopupStack.Add (viewObject);
 		viewObject.SetActive (true);
 
@@ -387,11 +381,6 @@ public class AppController : MonoBehaviour {
 				dismissObject.SetActive (false);
 			}
 			viewPopupStack.Remove(dismissObject);
-		}
-
-		int lCurrentCount = viewPopupStack.Count;
-		if (lCurrentCount > 0) {
-			int lViewControllerStackIndex = lCurrentCount - 1;
 		}
 	}
 

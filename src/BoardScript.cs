@@ -28,8 +28,6 @@ public class BoardScript : MonoBehaviour {
 
 	public bool hasAllKeys()
 	{
-		bool result = false;
-	
-		return result;	
+		return false;
 	}//end of hasALlKeys
 }//end of class

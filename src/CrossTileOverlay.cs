@@ -465,7 +465,6 @@ public class CrossTileOverlay : MonoBehaviour
 
     void overlayCrossTileMiddleLayer(List<GameSnake> assignedSnakes)
     {
-        Vector2 theTileDir = Vector2.zero;
         GameSnake snake1 = assignedSnakes[0];
         GameSnake snake2 = assignedSnakes[1];
 
@@ -748,9 +747,7 @@ public class CrossTileOverlay : MonoBehaviour
         // otherwise the index is out of range.
         GameTile beforeHeadTile = tiles[tiles.Count - 2];
 
-        Vector2 dir = InGameUtils.twoTileDirection(beforeHeadTile, headTile);
-
-        return dir;
+        return InGameUtils.twoTileDirection(beforeHeadTile, headTile);
     }
 
 

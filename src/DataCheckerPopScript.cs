@@ -139,7 +139,7 @@ public class DataCheckerPopScript : MonoBehaviour {
 
 						// Create new tile
 						GameObject tileObjTemplate = Resources.Load ("Prefabs_GameObject/GameTile") as GameObject;
-						GameObject tileObj = Instantiate (tileObjTemplate) as GameObject;
+						GameObject tileObj = Instantiate (tileObjTemplate);
 						RectTransform tileTrans = tileObj.GetComponent<RectTransform> ();
 						// This centres the grid on the holder, and y grows downward in data but
 						// upward on screen. With xLen 4, x = 0 sits at 325 * (0 - 2 + 0.5) =

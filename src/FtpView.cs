@@ -197,7 +197,7 @@ public class FtpView : MonoBehaviour {
 
 	public void downlaodAllSoundFiles()
 	{
-		string[] result =  ftpClient.directoryListSimple("sfx/");
+		ftpClient.directoryListSimple("sfx/");
 	}
 
 

@@ -241,8 +241,6 @@ public class GamePlayScript : MonoBehaviour
 	}
 
 	void touchMoved(Vector3 touchPos) {
-		float mytime = Time.realtimeSinceStartup;
-
         currentTile = tileWithinPosition(touchPos);
 
 		
@@ -648,9 +646,7 @@ public class GamePlayScript : MonoBehaviour
 	}
 
     private bool isEmptyTile(GameTile tile) {
-        bool result = true;
- 		result = tile.assignedSnakeNo == 0;
-		return result;
+		return tile.assignedSnakeNo == 0;
     } 
 
     /// <summary>
@@ -874,7 +870,6 @@ public class GamePlayScript : MonoBehaviour
 
     public void createLevelFromMenu(WorldType worldType,int levelNo) {
         this.GetComponent<Animator>().Play("GamePlayViewFromMenu");
-        float oriAnimEnd = this.GetComponent<Animator>().getAnimationLength("GamePlayViewFromMenu");
         createLevelNow(worldType, levelNo, "GamePlayViewFromMenu"); // duplicate when start it but I think it is no harm.
     }
         
@@ -954,8 +949,7 @@ public class GamePlayScript : MonoBehaviour
 
             // Rows and columns that are empty on the edges are trimmed, so board size and tile
             // positions come only from the used area.
-            JSONArray lvDataArray = LevelDataHelper.levelDataArrayTrimEmptyEdge(levelDataJSONArray);
-            currentGameJSONArray = lvDataArray;
+            currentGameJSONArray = LevelDataHelper.levelDataArrayTrimEmptyEdge(levelDataJSONArray);
 
         } else {
         }
@@ -1051,7 +1045,7 @@ public class GamePlayScript : MonoBehaviour
 
                         // Generate board
                         GameObject boardTileObj = (GameObject) Resources.Load("Prefabs_GameObject/GameTile");
-                        GameObject go = (GameObject) Instantiate(boardTileObj);
+                        GameObject go = Instantiate(boardTileObj);
                         RectTransform goRect = go.GetComponent<RectTransform>();
                         // The grid is centred on the holder origin. Y is flipped so row 0 is at
                         // the top, and the 0.5 shifts the centre of even-sized grids between
@@ -1287,11 +1281,6 @@ public class GamePlayScript : MonoBehaviour
 
     private void animateBoardPopCreate(float delayTime) {
         for(int i = 0; i < boardTiles.Count;i++) {
-            float totalAnimationDelay = 0.3f;
-            // When the board has a single tile this divides by zero, and float division gives NaN
-            // or infinity. The value is unused here.
-            float delayOffset = (totalAnimationDelay * i / (boardTiles.Count-1));
-            
             GameTile toTile = boardTiles[i];
             // Tiles and their snake parts start at zero scale so the delayed pop can grow them
             // from nothing.
@@ -1379,7 +1368,6 @@ public class GamePlayScript : MonoBehaviour
             int animDelayFuncID = LeanTween.value(gameObject, 0, 1, animationTime).setOnUpdate((float val) => {
                 bgColor.a = 1.0f - val;
                 restartLoadCoverImage.color = bgColor;
-                float scaleValue = val * 0.2f + 0.8f;
             }).setOnComplete(() => {
                 bgColor.a = 0;
                 restartLoadCoverImage.color = bgColor;
@@ -1609,7 +1597,7 @@ public class GamePlayScript : MonoBehaviour
 
     private void tutorialUpdate() {
         if(tutorialAvailable) {
-            tutorialCounter = tutorialCounter - (float)Time.deltaTime;
+            tutorialCounter = tutorialCounter - Time.deltaTime;
             if(tutorialCounter <= 0 && (isLevelCompleted == false)) {
                 // 99 s keeps the finger prompt from firing again. The tutorial animations set the
                 // counter back to 5 s when the finger leaves.

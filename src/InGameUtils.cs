@@ -6,11 +6,6 @@ public static class InGameUtils {
   /// and equal positions give Vector2.zero.
   /// </summary>
   public static Vector2 twoTileDirection(GameTile fromTile, GameTile toTile) {
-    Vector2 toTileSize = toTile.getTileBackgroundSize();
-
-    float wDiff = toTileSize.x;
-    float hDiff = toTileSize.y;
-
     Vector2 direction = Vector2.zero;
     float tileDis = 0;
 
@@ -45,8 +40,6 @@ public static class InGameUtils {
     Vector3 toTilePosi = toTile.GetComponent<RectTransform>().anchoredPosition;    
     Vector3 fromTilePosi = fromTile.GetComponent<RectTransform>().anchoredPosition;
     
-    float dis = Vector3.Distance(fromTilePosi, toTilePosi);
-
-    return dis;
+    return Vector3.Distance(fromTilePosi, toTilePosi);
   }
 }

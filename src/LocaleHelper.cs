@@ -34,7 +34,6 @@ public class LocaleHelper : Singleton<LocaleHelper> {
     }
 
     void loadJSONFile(){
-        string filePath = string.Empty;
         string fileName = "LocaleString";
         TextAsset targetFile = Resources.Load ("Locale/" + fileName) as TextAsset;
         string text = targetFile.text;

@@ -58,9 +58,6 @@ public class MapOverviewImageScript : MonoBehaviour
 	/// </summary>
 	IEnumerator GetCacheSprite (string fileName)
 	{
-		float requestTime = Time.time;
-
-
 		if (string.IsNullOrEmpty (fileName)) {
 
 			yield return null;

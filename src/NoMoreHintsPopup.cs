@@ -183,8 +183,7 @@ public class NoMoreHintsPopup : MonoBehaviour {
 		// The countdown text is refreshed every frame while in state 0, not only when the state
 		// changes.
 		if (videoAdsState == 0) {
-			string timeToNextCounting = Singleton<TimerManager>.instance.timeCountingString ();
-			freeVideoAdsCountText.text = timeToNextCounting;
+			freeVideoAdsCountText.text = Singleton<TimerManager>.instance.timeCountingString ();
 		}
 	}
 
@@ -235,8 +234,6 @@ public class NoMoreHintsPopup : MonoBehaviour {
 
 	private void gameHUDUpdate() {
 		this.gameHUD.updatePlayerOwnedHintsCounter ();
-		int ownedHints = Singleton<GameManager>.instance.ownedHintsValue ();
-
 	}
 
 	public void playSfxShowPopup () {

@@ -34,8 +34,6 @@ public class RaycastFilter : MonoBehaviour, ICanvasRaycastFilter {
           new Rect(collider2D.offset.x - collider2D.size.x / 2, collider2D.offset.y - collider2D.size.y / 2,
           collider2D.size.x, collider2D.size.y);
 
-        bool isRayValid = rect.Contains(pos);
-
-        return isRayValid;
+        return rect.Contains(pos);
     }
 }

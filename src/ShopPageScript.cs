@@ -314,8 +314,7 @@ public class ShopPageScript : MonoBehaviour {
         }
 
         if (videoAdsState == 0) {
-            string newCountText = TimerManager.instance.timeCountingString();
-            freeVideoAdsCountText.text = newCountText;
+            freeVideoAdsCountText.text = TimerManager.instance.timeCountingString();
         }
     }
 

@@ -152,9 +152,7 @@ public class TimerManager : Singleton<TimerManager>
 		{
 				TimeSpan remainingSpan = targetTime.Subtract (DateTime.Now);
 				// Hours leaves out whole days. The longest wait set here is 23 h.
-				string timeString = string.Format("{0:D2}:{1:D2}:{2:D2}", remainingSpan.Hours, remainingSpan.Minutes, remainingSpan.Seconds);
-				
-				return timeString;
+				return string.Format("{0:D2}:{1:D2}:{2:D2}", remainingSpan.Hours, remainingSpan.Minutes, remainingSpan.Seconds);
 		}
 
 		public bool isReachTargetTime(){

@@ -53,7 +53,6 @@ public class UnlockWorldPopup : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		float w1 = this.unlockWorldText.GetComponent<RectTransform>().sizeDelta.x;
 		float w2 = this.unlockedText.GetComponent<RectTransform>().sizeDelta.x;
-		float totalSize = w1 + w2;
 
 		// Shifts the pair so their shared edge sits at the middle, with a 20-unit gap; for
 		// example, widths of 300 and 200 give x = 30 and x = 70.

@@ -64,7 +64,6 @@ public class WorldPageLockCoverScript : MonoBehaviour {
         float w1 = LayoutUtility.GetPreferredWidth(needTickText.GetComponent<RectTransform>());
         float w2 = LayoutUtility.GetPreferredWidth(tickImage.GetComponent<RectTransform>());
 
-        float totalSize = w1 + w2;
         // The text and tick icon are offset by half their width difference, then pushed 25 apart.
         // For example, widths 100 and 60 give x -5 and 45.
         float padding = Mathf.Abs(w1 - w2)/2.0f;
