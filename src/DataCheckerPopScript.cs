@@ -352,11 +352,11 @@ public class DataCheckerPopScript : MonoBehaviour {
 	private IEnumerator loopWorldLevelDataCoroutine() {
 		bool isDone = false;
 
-		int tWorldNo = 1;
+		int tWorldNo = (int)WorldType.World1;
 		int tLevelNo = 1;
 
 		// The run ends after world 10 level 40 and visits every level of worlds 1 to 10 in order.
-		int willCheckWorldNo = 10;
+		int willCheckWorldNo = (int)WorldType.World10;
 		int willCheckLevelNo = 40;
 
 		while (!isDone) {

@@ -395,7 +395,7 @@ public class GamePlayScript : MonoBehaviour
             if (tile.available && (snake.currentLength > 0)) {
             //1. Check adjacent tile
                 Vector2[] directions = {Vector2.up, Vector2.left, Vector2.right, Vector2.down};
-                Vector2 headDir = new Vector2(0,0);
+                Vector2 headDir = Vector2.zero;
                 foreach(Vector2 direction in directions) {
                     if(tile.x == snake.headTile.x + direction.x && tile.y == snake.headTile.y + direction.y) {
                         result = true;
@@ -584,7 +584,7 @@ public class GamePlayScript : MonoBehaviour
         if(prevTile !=null && nextTile != null && nextTile.available) {
             //1. Check adjacent tile
                 Vector2[] directions = {Vector2.up, Vector2.left, Vector2.right, Vector2.down};
-                Vector2 headDir = new Vector2(0,0);
+                Vector2 headDir = Vector2.zero;
                 foreach(Vector2 direction in directions) {
                     if(nextTile.x == prevTile.x + direction.x && nextTile.y == prevTile.y + direction.y) {
                         result = true;
@@ -1284,11 +1284,11 @@ public class GamePlayScript : MonoBehaviour
             GameTile toTile = boardTiles[i];
             // Tiles and their snake parts start at zero scale so the delayed pop can grow them
             // from nothing.
-            toTile.gameObject.transform.localScale = Vector3.one * 0; //hide first
+            toTile.gameObject.transform.localScale = Vector3.zero; //hide first
             foreach(GameSnake assignSnake in toTile.assignedSnakes) {
-                assignSnake.baseBodyPart.gameObject.transform.localScale = Vector3.one * 0; //hide first
-                assignSnake.snakeEye.gameObject.transform.localScale = Vector3.one * 0; //hide first
-                assignSnake.snakeTail.gameObject.transform.localScale = Vector3.one * 0; //hide first
+                assignSnake.baseBodyPart.gameObject.transform.localScale = Vector3.zero; //hide first
+                assignSnake.snakeEye.gameObject.transform.localScale = Vector3.zero; //hide first
+                assignSnake.snakeTail.gameObject.transform.localScale = Vector3.zero; //hide first
             }
             eyeBlinkCounter = UnityEngine.Random.Range(3f, 5f);
         }
@@ -1563,8 +1563,8 @@ public class GamePlayScript : MonoBehaviour
             bgColor.a = 0;
             restartLoadCoverImage.color = bgColor;
             
-            boardHolder.transform.localScale = Vector3.one * 0;
-            gameTopDraw.transform.localScale = Vector3.one * 0;
+            boardHolder.transform.localScale = Vector3.zero;
+            gameTopDraw.transform.localScale = Vector3.zero;
 
             CommonUtils.performActionWithDelay(0.05f, () => {
                 restartLevelNow(currentWorld, currentLevel);

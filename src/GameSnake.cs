@@ -315,7 +315,7 @@ public class GameSnake : MonoBehaviour
         snakeEye.transform.SetAsLastSibling();
         Image eyeImage = snakeEye.GetComponent<SnakeEyeScript>().eyeImage;//eye content
         eyeImage.gameObject.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, 0);
-        eyeImage.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        eyeImage.gameObject.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         // Pushes the arrow 12 units toward the direction it points.
         float offset = 12;
 
@@ -378,7 +378,7 @@ public class GameSnake : MonoBehaviour
             default:
                 {
                     Debug.Log("eyeImage default");
-                    eyeImage.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                    eyeImage.gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
 
                     // Tiles still left to fill. tiles includes the start tile, hence the +1; e.g.
                     // max 5 with 3 tiles shows 3.

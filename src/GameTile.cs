@@ -178,7 +178,7 @@ public class GameTile : MonoBehaviour {
       // position are reset first so an earlier direction does not carry over.
       float arrowDisAdjust = 12f;
       innerMechImage.gameObject.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, 0);
-      innerMechImage.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+      innerMechImage.gameObject.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 
       if (arrowDir == Vector2.up) {        
         innerMechImage.sprite = arrowSpt;        
@@ -210,14 +210,14 @@ public class GameTile : MonoBehaviour {
         if (isTileLocked == true) {
           // Zero size hides the unlock image while the lock is shown on the animation image; the
           // else branch hides the other one the same way.
-          innerMechImage.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 0f);
+          innerMechImage.gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
             innerMechAniImage.sprite = lockSpt;
             innerMechAniImage.SetNativeSize();
         }
         else {
             innerMechImage.sprite = unlockSpt;
             
-            innerMechAniImage.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 0f);
+            innerMechAniImage.gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
         }        
     }
     else if (tileContentType == TileContentType.TileCross) {

@@ -95,7 +95,7 @@ public class LevelEditorScript : MonoBehaviour {
 		clearBoard();
 		if(jsonData != null){
 			boardHolder = new GameObject("BoardHolder").transform;
-			boardHolder.position = new Vector3(0,0,0);
+			boardHolder.position = Vector3.zero;
 			boardTiles = new List<List<Tile>>();
 			snakes = new List<Snake>();
 
@@ -349,7 +349,7 @@ public class LevelEditorScript : MonoBehaviour {
 
 	void createBoard(){
 		boardHolder = new GameObject("BoardHolder").transform;
-		boardHolder.position = new Vector3(0,0,0);
+		boardHolder.position = Vector3.zero;
 		boardHolder.transform.parent = gameObject.transform;
 		boardTiles = new List<List<Tile>>();
 		snakes = new List<Snake>();
@@ -776,7 +776,7 @@ public class LevelEditorScript : MonoBehaviour {
 
 
 			Vector2[] moveMentArray = {Vector2.up,Vector2.left,Vector2.right,Vector2.down};
-			Vector2 headMove = new Vector2(0,0);
+			Vector2 headMove = Vector2.zero;
 			foreach (var move in moveMentArray) {
 				// Grid y grows downward on screen, so a +y grid step is flipped to Vector2.down.
 				// This matches the direction convention of the arrow and edge settings.

@@ -215,8 +215,8 @@ public class LevelFactory : MonoBehaviour
 
 		// Up, left, right, down in grid steps; y grows downward in the grid (row j), so up and
 		// down are swapped below to match the arrowDir and edgeDir world convention.
-		Vector2[] dirs = new Vector2[]{new Vector2(0,1), new Vector2(-1,0), new Vector2(1,0), new Vector2(0,-1)};
-		Vector2 travelDir = new Vector2(0,0);
+		Vector2[] dirs = new Vector2[]{Vector2.up, Vector2.left, Vector2.right, Vector2.down};
+		Vector2 travelDir = Vector2.zero;
 		foreach (Vector2 dir in dirs) {
 			// Several directions can never match together, so validMove ends true only when the
 			// tile is orthogonally adjacent to the head.
@@ -304,8 +304,8 @@ public class LevelFactory : MonoBehaviour
 			return validMove;
 		}
 		
-		Vector2[] dirs = new Vector2[]{new Vector2(0,1), new Vector2(-1,0), new Vector2(1,0), new Vector2(0,-1)};
-		Vector2 travelDir = new Vector2(0,0);
+		Vector2[] dirs = new Vector2[]{Vector2.up, Vector2.left, Vector2.right, Vector2.down};
+		Vector2 travelDir = Vector2.zero;
 		foreach (Vector2 dir in dirs) {
 			if (nextTile.x == prevTile.x + dir.x && nextTile.y == prevTile.y + dir.y) { //this tile is within 1 step of current snake head
 				validMove = true;
@@ -637,22 +637,22 @@ public class LevelFactory : MonoBehaviour
 											break;
 								case "ArrowUp":	//arrow-up
 											tileComponent.tileContentType = TileContentType.Arrow;
-											tileComponent.arrowDir = new Vector2(0.0f, 1.0f);
+											tileComponent.arrowDir = Vector2.up;
 											tileComponent.changeTileColor (Color.white);
 											tileComponent.changeLabel (string.Empty);break;
 								case "ArrowDown":	//arrow-down
 											tileComponent.tileContentType = TileContentType.Arrow;
-											tileComponent.arrowDir = new Vector2(0.0f, -1.0f);
+											tileComponent.arrowDir = Vector2.down;
 											tileComponent.changeTileColor (Color.white);
 											tileComponent.changeLabel (string.Empty);break;
 								case "ArrowLeft":	//arrow-left	
 											tileComponent.tileContentType = TileContentType.Arrow;
-											tileComponent.arrowDir = new Vector2(-1.0f, 0.0f);
+											tileComponent.arrowDir = Vector2.left;
 											tileComponent.changeTileColor (Color.white);
 											tileComponent.changeLabel (string.Empty);break;
 								case "ArrowRight":	//arrow-right
 											tileComponent.tileContentType = TileContentType.Arrow;
-											tileComponent.arrowDir = new Vector2(1.0f, 0.0f);
+											tileComponent.arrowDir = Vector2.right;
 											tileComponent.changeTileColor (Color.white);
 											tileComponent.changeLabel (string.Empty);break;
 								case "Key":	//key

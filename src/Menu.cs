@@ -22,7 +22,7 @@ public class Menu : MonoBehaviour {
 
 		RectTransform rectTransform = GetComponent<RectTransform> ();
 		// Stretches the panel to fill its parent's rect.
-		rectTransform.offsetMax = rectTransform.offsetMin = new Vector2(0, 0);	
+		rectTransform.offsetMax = rectTransform.offsetMin = Vector2.zero;	
 	}
 
 	// Use this for initialization

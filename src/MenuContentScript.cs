@@ -140,7 +140,7 @@ public class MenuContentScript : MonoBehaviour {
 
         // All ten world pages start active, and the first page change in Update turns off the ones
         // that are not near.
-        for (int worldNo = 1; worldNo <= 10; worldNo++) {
+        for (int worldNo = (int)WorldType.World1; worldNo <= (int)WorldType.World10; worldNo++) {
             GameObject worldPageObj = (GameObject)Instantiate (Resources.Load ("Prefabs_Menu/WorldPage"));
             WorldMenuScript worldPageCS = worldPageObj.GetComponent<WorldMenuScript> ();
             worldPageCS.currentWorldNo = worldNo;

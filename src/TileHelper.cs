@@ -84,19 +84,19 @@ public static class TileHelper {
 			tile.changeLabel (string.Empty); break;
 		case "ArrowUp": //arrow-up
 			tile.tileContentType = TileContentType.Arrow;
-			tile.arrowDir = new Vector2 (0.0f, 1.0f);
+			tile.arrowDir = Vector2.up;
 			tile.changeLabel (string.Empty); break;
 		case "ArrowDown": //arrow-down
 			tile.tileContentType = TileContentType.Arrow;
-			tile.arrowDir = new Vector2 (0.0f, -1.0f);
+			tile.arrowDir = Vector2.down;
 			tile.changeLabel (string.Empty); break;
 		case "ArrowLeft": //arrow-left
 			tile.tileContentType = TileContentType.Arrow;
-			tile.arrowDir = new Vector2 (-1.0f, 0.0f);
+			tile.arrowDir = Vector2.left;
 			tile.changeLabel (string.Empty); break;
 		case "ArrowRight": //arrow-right
 			tile.tileContentType = TileContentType.Arrow;
-			tile.arrowDir = new Vector2 (1.0f, 0.0f);
+			tile.arrowDir = Vector2.right;
 			tile.changeLabel (string.Empty); break;
 		case "Key": //key
 			tile.tileContentType = TileContentType.Key;
