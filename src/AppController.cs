@@ -262,7 +262,7 @@ public class AppController : MonoBehaviour {
 	public void connectFtpServer () {
 		ftpClient = new ftp ("ftp://ftp.example/Studio/Project/G0015%20Snakes/", "dev", "YOUR_FTP_PASSWORD");
 
-		// Part2: show fast ListNames item into console. -------------------
+		// show fast ListNames item into console.
 		string[] directories = ftpClient.directoryListSimple("levels/");
 		for (int i = 0; i < directories.Length; i++)
 		{

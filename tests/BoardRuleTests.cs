@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The board rules, played on the bundled World 1 maps (tiles numbered row by row, as in notes/levels.md).
+// The board rules, played on the bundled World 1 maps (tiles numbered row by row).
 public class BoardRuleTests
 {
 	static GamePlayScript Open(GameRun game, int level)

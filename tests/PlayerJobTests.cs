@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test for each player job (J1-J14 of JOBS.md), played through the host's commands.
+// One test for each player job, played through the host's commands.
 public class PlayerJobTests
 {
 	static void Before(string output, params string[] inOrder)
